@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component that holds no data or logic.
+/// </summary>
+public class MakeScriptableObjectDataBoss : MonoBehaviour {
+}
