@@ -285,7 +285,7 @@ public class BowScript : MonoBehaviour {
 
             CaculateArmToLineBow();
             
-            if(GameController.instance.modePlay == ModePlay.Challenge && stickMan.isPlayer) {
+            if(GameController.instance.modePlay == Mode.Endless && stickMan.isPlayer) {
                 CaculateHintFire(diff, angleArrowToHorizontal);
             }
         }
@@ -383,7 +383,7 @@ public class BowScript : MonoBehaviour {
 
                 CaculateArmToLineBow();
             
-                if(GameController.instance.modePlay == ModePlay.Challenge && stickMan.isPlayer) {
+                if(GameController.instance.modePlay == Mode.Endless && stickMan.isPlayer) {
                     CaculateHintFire(diff, arrowToHorizontalAngle);
                 }
         RenderBowString();

@@ -86,6 +86,7 @@ public class GameController : MonoBehaviour
     public List<int> bow3Together;
 
 	public bool isPlayMode2Player;
+	public bool isEndMode2Player;
 	public int timeMode2Player;
 	public float timePlayCurMode2Player;
 

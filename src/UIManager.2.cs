@@ -113,7 +113,7 @@ public partial class UIManager : MonoBehaviour
                 {
                     // isRunGiftAnim is cleared only when the state actually changes, so
                     // SetGiftBtnMainPanel restarts the Spine loop once rather than on every call.
-                    if (stateGift == StateGift.Idle)
+                    if (stateGift == StateGift.isGiftIdle)
                     {
                         isRunGiftAnim = false;
                     }
@@ -122,7 +122,7 @@ public partial class UIManager : MonoBehaviour
                 }
                 else
                 {
-                    if (stateGift == StateGift.Open)
+                    if (stateGift == StateGift.isGiftRunAnim)
                     {
                         isRunGiftAnim = false;
                     }
@@ -163,7 +163,7 @@ public partial class UIManager : MonoBehaviour
         {
             // The gift can be tapped only while it is ready.
             giftMainPanel.raycastTarget = true;
-            stateGift = StateGift.Open;
+            stateGift = StateGift.isGiftRunAnim;
             // The looping animation is set only once per state change. Calling SetAnimation every
             // frame would restart it at frame zero.
             if (!isRunGiftAnim)
@@ -175,7 +175,7 @@ public partial class UIManager : MonoBehaviour
         else
         {
             giftMainPanel.raycastTarget = false;
-            stateGift = StateGift.Idle;
+            stateGift = StateGift.isGiftIdle;
             if (!isRunGiftAnim)
             {
                 giftAnim.AnimationState.SetAnimation(0, "idle", true);
@@ -915,7 +915,7 @@ public partial class UIManager : MonoBehaviour
             giftCurRewarded.GetComponent<Button>().interactable = false;
             animCompleteBlackList.SetBool("IsRun", true);
             animCompleteBlackList.Play(0,0,0);
-            StartCoroutine(LoadListImgGiftCompeltBlackList(1f));
+            StartCoroutine(GiftSpin(1f));
     }
 
     public IEnumerator EndRandomGiftCompleteBlackList()

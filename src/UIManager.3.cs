@@ -383,7 +383,7 @@ public partial class UIManager : MonoBehaviour
         });
         // The listener only runs when the rewarded ad reports completion. It increments the
         // "WatchAds" count and shows the +70 effect. It does not change gold itself.
-        ACEPlay.Bridge.BridgeController.instance.ShowRewardedAd(OnComplete, null);
+        LormeTix.Bridge.BridgeController.instance.ShowRewardedAd(OnComplete, null);
     }
     #endregion
 

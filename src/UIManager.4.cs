@@ -528,12 +528,9 @@ public partial class UIManager : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Waits zero seconds and does nothing with coinAdd.
-    /// </summary>
     public IEnumerator EffectScoreModeCampainPanel(int coinAdd)
     {
-        yield return new WaitForSeconds(0.0f);
+        yield return AddCoinToPlayer(coinAdd);
     }
 
     public void RunEffectScoreModeCampain(int coinAdd)

@@ -290,44 +290,12 @@ public partial class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Pays out coinAdd as several flying-coin effects after a one-second delay. The count is
-    /// coinAdd/100 with a floor of 1, for example 1000 → 10 effects of 100, 350 → 3 effects of 116,
-    /// and 35 → 1 effect of 35.
+    /// Pays out coinAdd through AddGoldToPlayer after a one-second delay.
     /// </summary>
     public IEnumerator EffectCoinMoneyPanel(int coinAdd, bool isSound)
     {
         yield return new WaitForSeconds(1f);
-        int countShowCoinMoneyEff = Mathf.Max(1, coinAdd/100);
-        int moneyToTrans = coinAdd/countShowCoinMoneyEff;
-        WaitForSeconds wait = new WaitForSeconds(0.067f);
-        if(isSound)
-        {
-            GameController.instance.PlayAudioUnlockGold();
-        }
-        // increaseGold takes the full amount at once. coin changes only as each effect finishes.
-        GameController.instance.increaseGold += coinAdd;
-        for(int i = 0; i < countShowCoinMoneyEff; i++)
-        {
-            int index = i;
-            ObjectPoolExtensions.Spawn(UIEffectManager.instance.goldPanelEffect, goldPanel.transform).GetComponent<MoneyEffectController>().Start(() =>
-            {
-                GameController.instance.coin += moneyToTrans;
-                // The last effect's callback sets coin to the stored "Coin" plus the whole
-                // coinAdd, not to its own share. Integer division can leave part of coinAdd out of
-                // the shares, as with 3 × 116 = 348 for 350.
-                if(index == countShowCoinMoneyEff - 1)
-                {
-                    GameController.instance.coin = PlayerPrefs.GetInt("Coin") + coinAdd;
-                }
-                PlayerPrefs.SetInt("Coin", GameController.instance.coin);
-            });
-            // Only the first 21 spawns are spaced by 0.067 s. Any after index 20 all spawn in the
-            // same frame.
-            if(index <= 20)
-            {
-                yield return wait;
-            }
-        }
+        StartCoroutine(AddGoldToPlayer(coinAdd));
     }
 
     /// <summary>

@@ -133,6 +133,7 @@ public partial class UIManager : MonoBehaviour
     public GameObject infoCharBowStorePanel;
     public Image infoBowBowStorePanel;
     public Text infoDamageBowStorePanel, infoRangeBowStorePanel, infoNameBowStorePanel;
+    public Text infoHpBowStorePanel;
     public Image infoUpgradeBtnBowStore;
     public Text infoPieceBowBowStore;
     public Transform weaponSelectedBowStore;

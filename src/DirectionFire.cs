@@ -1,0 +1,4 @@
+/// <summary>
+/// The way an archer faces and shoots.
+/// </summary>
+public enum DirectionFire { Left, Right }

@@ -1,0 +1,4 @@
+/// <summary>
+/// Which side shot an arrow.
+/// </summary>
+public enum OwnArrow { Player, Enemy }
