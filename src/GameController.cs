@@ -114,11 +114,11 @@ public class GameController : MonoBehaviour
         width = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x;
         height = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height, 0)).y;
 
-        // PlayerPrefs keys that are not present load as 0.
+        // PlayerPrefs keys that are not present load as 0, and the level as 1.
         startLv = PlayerPrefs.GetInt("StartLv");
         endLv = PlayerPrefs.GetInt("EndLv");
         control = PlayerPrefs.GetInt("Control");
-        level = PlayerPrefs.GetInt("Level");
+        level = PlayerPrefs.GetInt("Level", 1);
         gold = PlayerPrefs.GetInt("Gold");
         maxGold = PlayerPrefs.GetInt("MaxGold");
         sound = PlayerPrefs.GetInt("Sound");
@@ -133,6 +133,7 @@ public class GameController : MonoBehaviour
         heal = PlayerPrefs.GetInt("Heal");
         shield = PlayerPrefs.GetInt("Shield");
         isPlayTutorial = PlayerPrefs.GetInt("IsPlayTutorial");
+        countWatchAdsBonus = PlayerPrefs.GetInt("CountWatchAdsBonus");
 
         countPlay = 0;
 

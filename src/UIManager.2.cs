@@ -195,6 +195,7 @@ public partial class UIManager : MonoBehaviour
             numGold += numGold / 3;
         }
         goldAddEffectGoldGift.text = "+" + numGold;
+        RunEffectGold(numGold, true);
 
         //Set values of timeGift;
         SoundAndAudioManager.instance.SetAudioOther(SoundAndAudioManager.instance.openBox);
@@ -744,6 +745,7 @@ public partial class UIManager : MonoBehaviour
         }
 
         RandomBlackList();
+        StartCoroutine(SetNextOutfitSpin(isRandom));
 
         // The reward spin starts after a 2 s delay, then waits another 1 s when isRandom is set
         // and none otherwise.

@@ -377,12 +377,13 @@ public partial class UIManager : MonoBehaviour
             PlayerPrefs.SetInt("WatchAds", PlayerPrefs.GetInt("WatchAds") + 1);
             watchAdsOutfitPanel.SetActive(false);
             goldAddEffectGoldGift.text = "+" + 70;
+            RunEffectGold(70, true);
             SoundAndAudioManager.instance.SetAudioOther(SoundAndAudioManager.instance.openBox);
             EffectGoldGiftPanel.SetActive(true);
             effectGoldGoldGift.Play();
         });
         // The listener only runs when the rewarded ad reports completion. It increments the
-        // "WatchAds" count and shows the +70 effect. It does not change gold itself.
+        // "WatchAds" count and pays 70 gold with its effect.
         LormeTix.Bridge.BridgeController.instance.ShowRewardedAd(OnComplete, null);
     }
     #endregion

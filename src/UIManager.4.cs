@@ -174,6 +174,7 @@ public partial class UIManager : MonoBehaviour
             PlayerPrefs.SetInt("WatchAds", PlayerPrefs.GetInt("WatchAds") + 1);
             watchAdsBowStorePanel.SetActive(false);
             goldAddEffectGoldGift.text = "+" + 70;
+            RunEffectGold(70, true);
             EffectGoldGiftPanel.SetActive(true);
             SoundAndAudioManager.instance.SetAudioOther(SoundAndAudioManager.instance.openBox);
             effectGoldGoldGift.Play();
@@ -303,11 +304,12 @@ public partial class UIManager : MonoBehaviour
         UnityEvent facebookLg = new UnityEvent();
         facebookLg.AddListener(delegate
         {
-            // The "isShareFb" flag makes the 100-gold effect happen once; later callbacks do
+            // The "isShareFb" flag makes the 100-gold reward happen once; later callbacks do
             // nothing.
             if (PlayerPrefs.GetInt("isShareFb") == 0)
             {
                 goldAddEffectGoldGift.text = "+" + 100;
+                RunEffectGold(100, true);
                 SoundAndAudioManager.instance.SetAudioOther(SoundAndAudioManager.instance.openBox);
                 EffectGoldGiftPanel.SetActive(true);
                 effectGoldGoldGift.Play();
@@ -329,6 +331,7 @@ public partial class UIManager : MonoBehaviour
             if (PlayerPrefs.GetInt("isShareIns") == 0)
             {
                 goldAddEffectGoldGift.text = "+" + 100;
+                RunEffectGold(100, true);
                 SoundAndAudioManager.instance.SetAudioOther(SoundAndAudioManager.instance.openBox);
                 EffectGoldGiftPanel.SetActive(true);
                 effectGoldGoldGift.Play();

@@ -223,12 +223,13 @@ public partial class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// goldCount is shown as given, prefixed with "+", and is not parsed or checked.
+    /// goldCount is shown as given, prefixed with "+", and paid as a whole number.
     /// </summary>
     public void AddGold(string goldCount)
     {
         watchAdsLoseGame.SetActive(false);
         goldAddEffectGoldGift.text = "+" + goldCount;
+        RunEffectGold(int.Parse(goldCount), true);
         SoundAndAudioManager.instance.SetAudioOther(SoundAndAudioManager.instance.openBox);
         EffectGoldGiftPanel.SetActive(true);
         effectGoldGoldGift.Play();

@@ -136,6 +136,7 @@ public partial class UIManager : MonoBehaviour
         if (curGift % 5 < 4)
         {
             goldAddEffectGoldGift.text = "+" + goldBonus[curGift % 5];
+            RunEffectGold(goldBonus[curGift % 5], true);
             SoundAndAudioManager.instance.SetAudioOther(SoundAndAudioManager.instance.openBox);
             EffectGoldGiftPanel.SetActive(true);
             effectGoldGoldGift.Play();
@@ -149,6 +150,7 @@ public partial class UIManager : MonoBehaviour
             else
             {
                 goldAddEffectGoldGift.text = "+" + 200;
+                RunEffectGold(200, true);
                 SoundAndAudioManager.instance.SetAudioOther(SoundAndAudioManager.instance.openBox);
                 EffectGoldGiftPanel.SetActive(true);
                 effectGoldGoldGift.Play();

@@ -418,6 +418,7 @@ public partial class UIManager : MonoBehaviour
             else
             {
                 StartCoroutine(EndRandomGiftCompleteBlackList());
+                StartCoroutine(GetRewardGiftSpin());
             }
         }
     }
