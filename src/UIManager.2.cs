@@ -22,9 +22,8 @@ public partial class UIManager : MonoBehaviour
         bowStorePanel.SetActive(true);
         DeepFindChild(bowStorePanel.transform, "bowStorePanel");
 
-        // GameObject.Find only finds active objects, so this must run after bowStorePanel is
-        // activated above.
-        GameObject adsTMP = GameObject.Find("Canvas/BowStorePanel/Bottom/Ads");
+        // Transform.Find also finds the button that Start has already hidden.
+        GameObject adsTMP = bowStorePanel.transform.Find("Bottom/Ads").gameObject;
         adsTMP.SetActive(false);
 
         OnStartBowStorePanel();

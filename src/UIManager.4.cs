@@ -553,10 +553,9 @@ public partial class UIManager : MonoBehaviour
         modeCampainPanel.SetActive(false);
         endLoseModeCampainPanel.SetActive(true);
         DeepFindChild(endLoseModeCampainPanel.transform, "endLoseModeCampainPanel");
-        // GameObject.Find only finds active objects, so these paths work only after the lose panel
-        // is activated above, and a renamed hierarchy breaks them.
-        GameObject.Find("Canvas/EndLoseGameModeCampainPanel/Bottom/Ads").SetActive(true);
-        GameObject.Find("Canvas/EndLoseGameModeCampainPanel/Share").SetActive(false);
+        // Transform.Find also finds a button that an earlier loss has hidden.
+        endLoseModeCampainPanel.transform.Find("Bottom/Ads").gameObject.SetActive(true);
+        endLoseModeCampainPanel.transform.Find("Share").gameObject.SetActive(false);
         SetScoreTxtLoseGameModeCampain();
         SetLevelTxtLoseGameModeCampain();
         OnHome();

@@ -367,10 +367,10 @@ public partial class UIManager : MonoBehaviour
         GameObject.Find("Canvas/MainPanel/Gift").SetActive(false);
         GameObject.Find("Canvas/MainPanel/StarterPack").SetActive(false);
         GameObject.Find("Canvas/MainPanel/Bottom/CoinStore").SetActive(false);
-        GameObject.Find("Canvas/BowStorePanel/Bottom/Ads").SetActive(false);
-        GameObject.Find("Canvas/OutFitPanel/Bottom/Ads").SetActive(false);
-        GameObject.Find("Canvas/SettingPanel/Bottom").SetActive(false);
-        GameObject.Find("Canvas/SettingPanel/Middle/VipAccess").SetActive(false);
+        bowStorePanel.transform.Find("Bottom/Ads").gameObject.SetActive(false);
+        outfitPanel.transform.Find("Bottom/Ads").gameObject.SetActive(false);
+        settingPanel.transform.Find("Bottom").gameObject.SetActive(false);
+        settingPanel.transform.Find("Middle/VipAccess").gameObject.SetActive(false);
 
         yxlog("UIManager Start gameObject name:" + gameObject.name);
     }
@@ -476,8 +476,8 @@ public partial class UIManager : MonoBehaviour
 
         mainPanel.SetActive(false);
         settingPanel.SetActive(true);
-        GameObject.Find("Canvas/SettingPanel/Bottom").SetActive(false);
-        GameObject.Find("Canvas/SettingPanel/Middle/VipAccess").SetActive(false);
+        settingPanel.transform.Find("Bottom").gameObject.SetActive(false);
+        settingPanel.transform.Find("Middle/VipAccess").gameObject.SetActive(false);
     }
 
     public void PressedTakePhotoBtnMainPanel()
@@ -581,7 +581,7 @@ public partial class UIManager : MonoBehaviour
         outfitPanel.SetActive(true);
         DeepFindChild(outfitPanel.transform, "outfitPanel");
 
-        GameObject.Find("Canvas/OutFitPanel/Bottom/Ads").SetActive(false);
+        outfitPanel.transform.Find("Bottom/Ads").gameObject.SetActive(false);
         watchAdsOutfitPanel.SetActive(false);
 
         OnStartOutfitPanel();

@@ -70,6 +70,17 @@ namespace UnityEngine
 
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
+        // Finds a descendant by a name path such as "Bottom/Ads", active or not.
+        public Transform Find(string path)
+        {
+            Transform t = this;
+            foreach (string name in path.Split('/'))
+            {
+                t = t.children.Find(c => c.gameObject.name == name);
+                if (t is null) return null;
+            }
+            return t;
+        }
 
         // Walks by index like Unity's enumerator, so a child moved away mid-loop does not throw.
         public IEnumerator GetEnumerator()

@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Starts the game as the example host does, from the given saved PlayerPrefs, and runs the
+/// host's typed commands. Logged errors are kept so a test can check that none happened.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly StringWriter errors = new StringWriter();
+    readonly StringWriter output = new StringWriter();
+    readonly TextWriter standardError = Console.Error;
+
+    protected void Start(string prefsJson = "{}")
+    {
+        string path = Path.GetTempFileName();
+        File.WriteAllText(path, prefsJson);
+        Engine.Reset();
+        PlayerPrefs.Load(path);
+        File.Delete(path);
+        UnityEngine.Random.InitState(1);
+        Console.SetError(errors);
+        Commands.Out = output;
+        SceneBuilder.Build();
+    }
+
+    /// <summary>Runs the commands and returns what they printed.</summary>
+    protected string Run(params string[] lines)
+    {
+        output.GetStringBuilder().Clear();
+        foreach (string line in lines) Commands.Run(line);
+        return output.ToString();
+    }
+
+    public void Dispose()
+    {
+        Console.SetError(standardError);
+    }
+}
