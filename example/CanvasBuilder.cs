@@ -133,6 +133,8 @@ public static class CanvasBuilder
                 }
         ui.goldMainPanel.position = new Vector3(-15f, 9f, 0f);
         ui.item.position = new Vector3(-14f, -8f, 0f);
+        // The tutorial is a hand animation; this line stands in for it on the screen.
+        Wiring.Make<Text>(ui.animTutorial.transform, "Hand").text = "drag to aim, release to shoot";
         StoreBuilder.Build(ui, manager);
         return canvas;
     }

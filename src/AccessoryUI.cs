@@ -202,9 +202,9 @@ public class AccessoryUI : MonoBehaviour
 			}
 			case MissionToAchiveOutFit.KillNBoss:
 			{
-				// Bosses killed are counted as the stored level minus one, so a first-time player
-				// (level 0) shows -1.
-				this.valueCurrent = PlayerPrefs.GetInt("Level") - 1;
+				// Bosses killed are counted as the stored level minus one; a fresh install is at
+				// level 1.
+				this.valueCurrent = PlayerPrefs.GetInt("Level", 1) - 1;
 				this.valueMission = this.countMission;
 				float num5 = (float)this.valueCurrent / (float)this.valueMission;
 				this.progressBar.fillAmount = num5;
@@ -223,7 +223,7 @@ public class AccessoryUI : MonoBehaviour
 				}
 				this.character.transform.localScale = new Vector3(0.17f, 0.17f, 1f);
 				this.character.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f, 11f, 0f);
-				this.mission.text = PlayerPrefs.GetInt("Level") - 1 + "/" + this.countMission;
+				this.mission.text = PlayerPrefs.GetInt("Level", 1) - 1 + "/" + this.countMission;
 				this.shopSlotImg.color = this.lockColor;
 				this.nameOutfitTxt.color = this.unLockColor;
 				this.nameOutfitTxt.text = this.geten2ch(this.nameOutfitTxt.text);

@@ -260,6 +260,8 @@ public partial class UIManager : MonoBehaviour
     public void SetOutfitAndBowTakePhotoPanel()
     {
         yxlog("SetOutfitAndBowTakePhotoPanel");
+        foreach (Transform child in bowTakePhotoPanel) Destroy(child.gameObject);
+        foreach (Transform child in oufitTakePhotoPanel) Destroy(child.gameObject);
         Instantiate(Manager.instance.bows[GameController.instance.currentBow].GetComponent<BowScript>().bowUI, bowTakePhotoPanel);
         if (GameController.instance.currentOutfit >= 0)
         {

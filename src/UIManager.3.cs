@@ -153,9 +153,9 @@ public partial class UIManager : MonoBehaviour
     {
         yxlog("PressedUpgradeOutfitStore");
         // The cost is read before UpgradeOutfit raises the level, so it is the price of the level
-        // being bought. Level 0 costs 2000 and level 2 costs 6000. It is passed as a negative
-        // amount to the coin effect.
-        StartCoroutine(EffectCoinMoneyPanel(-(UpgradeManager.instance.outfitLevel[GameController.instance.currentOutfit] + 1) * 2000, false));
+        // being bought. Level 0 costs 2000 and level 2 costs 6000. It is paid at once, so the
+        // button refreshed below already sees the new balance.
+        StartCoroutine(AddGoldToPlayer(-(UpgradeManager.instance.outfitLevel[GameController.instance.currentOutfit] + 1) * 2000));
         UpgradeManager.instance.UpgradeOutfit(GameController.instance.currentOutfit);
         animOutfit.OnUpgradeAnim();
         SetValueUpgradeOutfitSelectedOufitStorePanel(GameController.instance.currentOutfit);

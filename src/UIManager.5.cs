@@ -51,6 +51,7 @@ public partial class UIManager : MonoBehaviour
         item.gameObject.SetActive(false);
         bgInGame.SetActive(false);
         mode2PlayerPanel.SetActive(false);
+        goldPanel.SetActive(true);
         Manager.instance.OnEndGamePvP();
     }
 
@@ -356,6 +357,7 @@ public partial class UIManager : MonoBehaviour
     public void PressedBackBenNoelPackPanel()
     {
         noelPackPanel.SetActive(false);
+        goldPanel.SetActive(true);
     }
 
     /// <summary>

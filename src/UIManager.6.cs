@@ -157,10 +157,8 @@ public partial class UIManager : MonoBehaviour
     public void PressedEquipGetVideoRewardPanel()
     {
         getVideoRewardPanel.SetActive(false);
-        // The equipped bow is looked up with the same countWatchAdsBonus index as the preview, so
-        // the count must not change between opening this panel and pressing equip, or a different
-        // bow is saved.
-        GameController.instance.currentBow = bowUI[idBowBonusWatAdsBonusPanel[GameController.instance.countWatchAdsBonus]].ID;
+        // The claim has already moved countWatchAdsBonus on, so the bow just won is the step before.
+        GameController.instance.currentBow = bowUI[idBowBonusWatAdsBonusPanel[GameController.instance.countWatchAdsBonus - 1]].ID;
         // The choice is saved under "CurBow" so it is kept after the game restarts.
         PlayerPrefs.SetInt("CurBow", GameController.instance.currentBow);
         if (bowParentGetVideoRewardPanel.childCount > 0)
