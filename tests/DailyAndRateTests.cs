@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -22,16 +21,6 @@ public class DailyAndRateTests : GameTest
     static string Date => DateTime.Now.ToString("yyyy-MM-dd");
 
     string Battle(bool first) => Run(first ? "tap UIManager.PressedModeCampainBtnMainPanel" : "tap UIManager.PressedRestartLoseGameModeCampain", "wait 40", "screen");
-
-    /// <summary>Quits and starts the game again from what it saved.</summary>
-    void Restart()
-    {
-        string path = Path.GetTempFileName();
-        PlayerPrefs.Save(path);
-        string json = File.ReadAllText(path);
-        File.Delete(path);
-        Start(json);
-    }
 
     [Fact]
     public void TakePhotoShowsLevelBestOutfitAndBow()

@@ -25,6 +25,16 @@ public abstract class GameTest : IDisposable
         SceneBuilder.Build();
     }
 
+    /// <summary>Quits and starts the game again from the PlayerPrefs it saved, as the host does.</summary>
+    protected void Restart()
+    {
+        string path = Path.GetTempFileName();
+        PlayerPrefs.Save(path);
+        string json = File.ReadAllText(path);
+        File.Delete(path);
+        Start(json);
+    }
+
     /// <summary>Runs the commands and returns what they printed.</summary>
     protected string Run(params string[] lines)
     {

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,16 +6,6 @@ public class HomeExtrasTests : GameTest
 {
     static GameController Game => GameController.instance;
     static UIManager UI => UIManager.instance;
-
-    // Quits and starts the game again from the PlayerPrefs it saved, as the host does.
-    void Restart()
-    {
-        string path = Path.GetTempFileName();
-        PlayerPrefs.Save(path);
-        string json = File.ReadAllText(path);
-        File.Delete(path);
-        Start(json);
-    }
 
     [Fact]
     public void SettingsSwitchAndRelabelAndSocialButtonsPay()

@@ -72,7 +72,7 @@ namespace UnityEngine
         }
 
         static bool IsSerialized(FieldInfo f, bool anyAccess) =>
-            !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized
+            !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)
             && (anyAccess || f.IsPublic || f.IsDefined(typeof(SerializeFieldAttribute), false))
             && Serializable(f.FieldType, true);
 
