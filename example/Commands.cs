@@ -106,7 +106,7 @@ public static class Commands
     {
         int dot = target.LastIndexOf('.');
         if (dot < 0) throw new ArgumentException("expected Class.Method");
-        Type type = typeof(UIManager).Assembly.GetType(target.Substring(0, dot)) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + target.Substring(0, dot))
+        Type type = typeof(UIManager).Assembly.GetType(target.Substring(0, dot))
             ?? throw new ArgumentException("no class " + target.Substring(0, dot));
         Component c = Find(type) ?? throw new ArgumentException("no active " + type.Name);
         MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)

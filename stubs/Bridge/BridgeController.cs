@@ -1,5 +1,4 @@
 // Stand-in for LormeTix.Bridge.BridgeController (the publisher's ad, store and social bridge), written for this project.
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 namespace LormeTix.Bridge
@@ -8,7 +7,6 @@ namespace LormeTix.Bridge
     public class BridgeController
     {
         public static readonly BridgeController instance = new BridgeController();
-        readonly HashSet<string> paid = new HashSet<string>();
 
         public void ShowBannerAd()
         {
@@ -45,22 +43,15 @@ namespace LormeTix.Bridge
             onDone?.Invoke();
         }
 
-        // Answers with the product id only if a test marked it paid; the mark is used up.
+        // No store here: a purchase stays unpaid and nothing is called back.
         public void PurchaseProduct(string productId, UnityStringEvent onPurchased)
         {
-            if (paid.Remove(productId)) onPurchased?.Invoke(productId);
         }
 
         // No store here, so nothing is restored.
         public void RestorePurchase()
         {
             Debug.Log("Bridge: restore purchases");
-        }
-
-        // For tests only: the store accepts the next purchase of productId.
-        public void MarkPaid(string productId)
-        {
-            paid.Add(productId);
         }
     }
 }

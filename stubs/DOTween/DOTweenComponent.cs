@@ -22,15 +22,12 @@ namespace DG.Tweening.Core
             tweens.Add(tween);
         }
 
-        internal static int Kill(UnityEngine.Object target, bool complete)
+        internal static int Kill(UnityEngine.Object target)
         {
             int count = 0;
-            foreach (Tween t in tweens.ToArray())
+            foreach (Tween t in tweens)
             {
-                if (t.killed || !ReferenceEquals(t.target, target)) continue;
-                count++;
-                if (complete) t.Complete();
-                t.killed = true;
+                if (!t.killed && ReferenceEquals(t.target, target)) { t.killed = true; count++; }
             }
             tweens.RemoveAll(t => t.killed);
             return count;

@@ -65,9 +65,10 @@ namespace DG.Tweening
             });
         }
 
+        // The scripts only kill without completing (complete is false).
         public static int DOKill(this Component target, bool complete = false)
         {
-            return Core.DOTweenComponent.Kill(target, complete);
+            return Core.DOTweenComponent.Kill(target);
         }
     }
 }

@@ -40,15 +40,6 @@ namespace DG.Tweening
             return done;
         }
 
-        internal void Complete()
-        {
-            if (apply == null) apply = startup();
-            bool endsAtStart = loopType == LoopType.Yoyo && loops > 0 && loops % 2 == 0;
-            apply(endsAtStart ? 0f : 1f);
-            killed = true;
-            onComplete?.Invoke();
-        }
-
         static float Evaluate(Ease ease, float t)
         {
             switch (ease)

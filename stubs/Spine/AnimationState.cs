@@ -9,7 +9,7 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            TrackEntry entry = new TrackEntry { TrackIndex = trackIndex, Animation = new Animation(animationName), Loop = loop };
+            TrackEntry entry = new TrackEntry { Animation = new Animation(animationName), Loop = loop };
             tracks[trackIndex] = entry;
             return entry;
         }
@@ -17,7 +17,7 @@ namespace Spine
         // Queued after the track's last entry (Next); on an empty track it becomes the current one.
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
-            TrackEntry entry = new TrackEntry { TrackIndex = trackIndex, Animation = new Animation(animationName), Loop = loop };
+            TrackEntry entry = new TrackEntry { Animation = new Animation(animationName), Loop = loop };
             TrackEntry last = GetCurrent(trackIndex);
             if (last == null)
             {

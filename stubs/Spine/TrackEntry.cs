@@ -3,7 +3,6 @@ namespace Spine
 {
     public class TrackEntry
     {
-        public int TrackIndex { get; internal set; }
         public Animation Animation { get; internal set; }
         public bool Loop { get; set; }
         public TrackEntry Next { get; internal set; }

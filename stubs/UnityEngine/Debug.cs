@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public static TextWriter logWriter;
         public static void Log(object message) { logWriter?.WriteLine(message); }
-        public static void LogWarning(object message) { logWriter?.WriteLine(message); }
         public static void LogError(object message) { Console.Error.WriteLine(message); }
         public static void LogException(Exception e) { Console.Error.WriteLine(e); }
     }
