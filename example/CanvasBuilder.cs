@@ -43,7 +43,8 @@ public static class CanvasBuilder
         ["newBowGetNewWeaponPanel"] = "GetNewWeaponPanel", ["newBowPanel"] = "GetNewWeaponPanel",
         ["effectNewBow"] = "GetNewWeaponPanel", ["nameNewWeapon"] = "GetNewWeaponPanel",
         ["nameNewOutfitNotiPanel"] = "GetNewWeaponPanel", ["animOutfit"] = "OutFitPanel",
-        ["animEndWinGame"] = "EndWinGameModeCampainPanel",
+        ["animEndWinGame"] = "EndWinGameModeCampainPanel", ["missionInfoCharOutfitPanel"] = "OutFitPanel/infoObjOutfitPanel",
+        ["progressTxtInfoOutfitPanel"] = "OutFitPanel/infoObjOutfitPanel", ["progressInfoCharOutfitPanel"] = "OutFitPanel/infoObjOutfitPanel",
     };
 
     // Components the scripts look up on these objects besides the field's own type.

@@ -51,7 +51,7 @@ public partial class UIManager : MonoBehaviour
             // 2 * 0.3 * 5 = 8. The bar is full at 25.
             dmgBowSelected += UpgradeManager.instance.bowLevel[GameController.instance.currentBow] * 0.3f * dmgBowSelected;
         }
-        progressDmgOutfit.fillAmount = dmgBowSelected / 25;
+        progressDmgBowStore.fillAmount = dmgBowSelected / 25;
 
         SetValueUpgradeBowSelectedBowStorePanel(GameController.instance.currentBow);
 
@@ -72,6 +72,7 @@ public partial class UIManager : MonoBehaviour
     //MAIN MENU
     public void PressedCoinStoreMainPanel()
     {
+        coinStorePanel.SetActive(true);
     }
 
     //MAIN MENU

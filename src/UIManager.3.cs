@@ -180,12 +180,12 @@ public partial class UIManager : MonoBehaviour
         }
         else
             temp = 0;
-        StartCoroutine(SetAnimProgressInfoHpOutfitPanel(valueProgress / 60, temp));
+        StartCoroutine(SetPersentLineHpOutfit(temp, valueProgress / 60));
         if (!isUpgrade)
         {
             float bow = Manager.instance.bows[GameController.instance.currentBow].GetComponent<BowScript>().damage;
             // Damage is scaled by 50 for the fill, so damage 25 shows half a bar.
-            StartCoroutine(SetAnimProgressInfoDamageOutfitPanel(bow / 50, 0));
+            StartCoroutine(SetPersentLine(0, bow / 50));
         }
     }
 

@@ -364,6 +364,7 @@ public partial class UIManager : MonoBehaviour
     public void CancelVip()
     {
         PlayerPrefs.SetInt("IsVipAccess", 0);
+        GameController.instance.isVipAccess = 0;
         GameController.instance.currentBow = 0;
         GameController.instance.currentOutfit = -1;
         PlayerPrefs.SetInt("CurBow", 0);

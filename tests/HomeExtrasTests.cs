@@ -176,12 +176,18 @@ public class HomeExtrasTests : GameTest
         Run("tap UIManager.OnStartStarterPackPanel", "tap UIManager.PressedBuyNowStarterPackPanel",
             "tap UIManager.PressedNoelPackBtnMainPanel", "tap UIManager.PressedBuyNowNoelPackPanel", "wait 2");
         Assert.True(UI.starterPackPanel.activeSelf && UI.noelPackPanel.activeSelf);
-        for (int i = 0; i < 5; i++) Run("tap UIManager.PressedBuyCoinCoinStore " + i);
+        Run("tap UIManager.PressedBackBtnStarterPanel", "tap UIManager.PressedBackBenNoelPackPanel");
+        Assert.Contains("Canvas/CoinStorePanel", Run("tap UIManager.PressedCoinStoreMainPanel", "tap UIManager.PressedItemTabCoinStore", "screen"));
+        Assert.True(UI.scrollItemCoinStore.activeSelf && !UI.scrollCoinCoinStore.activeSelf);
         for (int i = 0; i < 3; i++) Run("tap UIManager.PressedBuyItemCoinStore " + i);
+        Run("tap UIManager.PressedCoinTabCoinStore");
+        Assert.True(UI.scrollCoinCoinStore.activeSelf && !UI.scrollItemCoinStore.activeSelf);
+        for (int i = 0; i < 5; i++) Run("tap UIManager.PressedBuyCoinCoinStore " + i);
         Run("wait 2");
         Assert.Equal(new[] { 100, 0, 0, 0, 0 }, new[] { Game.gold, Game.heal, Game.shield, Game.currentBow, PlayerPrefs.GetInt("SumMoney") });
         Assert.Equal(0, PlayerPrefs.GetInt("IsStarterPack") + PlayerPrefs.GetInt("IsNoelPack"));
-        string screen = Run("tap UIManager.PressedBackBtnStarterPanel", "tap UIManager.PressedBackBenNoelPackPanel", "screen");
+        string screen = Run("tap UIManager.PressedBackBtnCoinStorePanel", "screen");
+        Assert.DoesNotContain("CoinStorePanel", screen);
         Assert.Contains("Canvas/GoldPanel/goldTxtMainPanel: 100", screen);
         Assert.Equal("", errors.ToString());
     }
@@ -191,7 +197,7 @@ public class HomeExtrasTests : GameTest
     {
         Start("{\"IsVipAccess\": 1, \"CurBow\": 30, \"CurOutfit\": 18}");
         Run("tap UIManager.CancelVip");
-        Assert.Equal(new[] { 0, -1 }, new[] { Game.currentBow, Game.currentOutfit });
+        Assert.Equal(new[] { 0, -1, 0 }, new[] { Game.currentBow, Game.currentOutfit, Game.isVipAccess });
         Assert.Equal(new[] { 0, 0, -1 }, new[] { PlayerPrefs.GetInt("IsVipAccess"), PlayerPrefs.GetInt("CurBow"), PlayerPrefs.GetInt("CurOutfit") });
     }
 }

@@ -34,6 +34,8 @@ public class StoreTests : GameTest
         Assert.Contains("Page0/Outfit3/Level: +1", screen);
         Assert.Contains("Canvas/OutFitPanel/goldEnoughUpgradeOutfitStore: 4000", screen);
         Assert.Equal(3000, Game.gold);
+        // The hp bar shows (6 + level) / 60 = 7/60.
+        Assert.Contains("Canvas/OutFitPanel/progressHpOutfit: fill 0.12", screen);
         // The next level costs 4000: the button is dimmed at once and the second tap spends nothing.
         Assert.Contains("its button takes no tap now", Run("tap UIManager.PressedUpgradeOutfitStore", "wait 2"));
         Assert.Equal(3000, PlayerPrefs.GetInt("Gold"));
@@ -97,10 +99,12 @@ public class StoreTests : GameTest
     }
 
     [Fact]
-    public void BowStoreVideoRewardPaysGold()
+    public void BowStoreShowsTheEquippedBowsDamageAndItsVideoRewardPaysGold()
     {
-        Start("{\"Gold\": 10}");
-        Run("tap UIManager.PressedBowStoreBtnMainPanel", "tap UIManager.PressedWatchVideoBowStorePanel", "wait 2");
+        // Bow 7 has damage 3; the bar is full at 25.
+        Start("{\"Gold\": 10, \"BowUnlocked\": \"0,7\", \"CurBow\": 7}");
+        Assert.Contains("Canvas/BowStorePanel/progressDmgBowStore: fill 0.12", Run("tap UIManager.PressedBowStoreBtnMainPanel", "screen"));
+        Run("tap UIManager.PressedWatchVideoBowStorePanel", "wait 2");
         Assert.Equal(80, PlayerPrefs.GetInt("Gold"));
         Assert.Equal("", errors.ToString());
     }
@@ -119,10 +123,13 @@ public class StoreTests : GameTest
     [Fact]
     public void LockedOutfitShowsItsMissionButIsNotEquipped()
     {
-        Start("{\"OutfitUnlocked\": \"1\"}");
-        string screen = Run("tap UIManager.PressedOutFitBtnMainPanel", "slot outfit 3", "wait 1", "screen");
-        Assert.Contains("Canvas/OutFitPanel/missionInfoCharOutfitPanel: HeadShot 5 times", screen);
-        Assert.Contains("Canvas/OutFitPanel/progressTxtInfoOutfitPanel: 0/5", screen);
+        // Outfit 5 asks for 10 bosses killed; at level 8, seven are. The info popup lowercases its
+        // texts for translation.
+        Start("{\"OutfitUnlocked\": \"1\", \"Level\": 8}");
+        string screen = Run("tap UIManager.PressedOutFitBtnMainPanel", "slot outfit 5", "wait 1", "screen");
+        Assert.Contains("Canvas/OutFitPanel/infoObjOutfitPanel/missionInfoCharOutfitPanel: kill 10 bosses", screen);
+        Assert.Contains("Canvas/OutFitPanel/infoObjOutfitPanel/progressTxtInfoOutfitPanel: 7/10", screen);
+        Assert.Contains("Canvas/OutFitPanel/infoObjOutfitPanel/progressInfoCharOutfitPanel: fill 0.7", screen);
         Assert.Equal(0, Game.currentOutfit);
         Assert.Equal(0, PlayerPrefs.GetInt("CurOutfit"));
     }
