@@ -154,11 +154,11 @@ public class AccessoryUI : MonoBehaviour
 				}
 				if (this.canUse)
 				{
-					// Unlike the first two missions, this unlock path leaves the name text
-					// untranslated.
 					this.mission.transform.parent.gameObject.SetActive(false);
 					this.shopSlotImg.color = this.unLockColor;
 					this.nameOutfitTxt.color = this.lockColor;
+					this.nameOutfitTxt.text = this.geten2ch(this.nameOutfitTxt.text);
+					this.nameOutfit = this.nameOutfitTxt.text;
 					PlayerPrefsX.SetIntArray("OutfitUnlocked", UIManager.instance.outfitUnlockeds.ToArray());
 					this.SetLevelOutfit();
 					return base.GetComponent<AccessoryUI>();
@@ -187,6 +187,8 @@ public class AccessoryUI : MonoBehaviour
 					this.mission.transform.parent.gameObject.SetActive(false);
 					this.shopSlotImg.color = this.unLockColor;
 					this.nameOutfitTxt.color = this.lockColor;
+					this.nameOutfitTxt.text = this.geten2ch(this.nameOutfitTxt.text);
+					this.nameOutfit = this.nameOutfitTxt.text;
 					PlayerPrefsX.SetIntArray("OutfitUnlocked", UIManager.instance.outfitUnlockeds.ToArray());
 					this.SetLevelOutfit();
 					return base.GetComponent<AccessoryUI>();
@@ -217,6 +219,8 @@ public class AccessoryUI : MonoBehaviour
 					this.mission.transform.parent.gameObject.SetActive(false);
 					this.shopSlotImg.color = this.unLockColor;
 					this.nameOutfitTxt.color = this.lockColor;
+					this.nameOutfitTxt.text = this.geten2ch(this.nameOutfitTxt.text);
+					this.nameOutfit = this.nameOutfitTxt.text;
 					PlayerPrefsX.SetIntArray("OutfitUnlocked", UIManager.instance.outfitUnlockeds.ToArray());
 					this.SetLevelOutfit();
 					return base.GetComponent<AccessoryUI>();
@@ -246,6 +250,8 @@ public class AccessoryUI : MonoBehaviour
 					this.mission.transform.parent.gameObject.SetActive(false);
 					this.shopSlotImg.color = this.unLockColor;
 					this.nameOutfitTxt.color = this.lockColor;
+					this.nameOutfitTxt.text = this.geten2ch(this.nameOutfitTxt.text);
+					this.nameOutfit = this.nameOutfitTxt.text;
 					PlayerPrefsX.SetIntArray("OutfitUnlocked", UIManager.instance.outfitUnlockeds.ToArray());
 					this.SetLevelOutfit();
 					return base.GetComponent<AccessoryUI>();

@@ -819,11 +819,10 @@ public class Manager : MonoBehaviour
         if(GameController.instance.countPlay == 1) {
             isPlayRateApp = false;
             DailyBonusManager.instance.OnStart();
-        } else {
-            if(GameController.instance.level > GameController.instance.endLv) {
-                isPlayRateApp = false;
-                UIManager.instance.OnCompleteBlackListPanel(true);
-            }
+        }
+        if(GameController.instance.level > GameController.instance.endLv) {
+            isPlayRateApp = false;
+            UIManager.instance.OnCompleteBlackListPanel(true);
         }
         
         PlayerPrefs.SetInt("Level", GameController.instance.level);

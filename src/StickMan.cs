@@ -59,6 +59,7 @@ public abstract class StickMan : MonoBehaviour
     public Transform effectDeadFireParent;//Hiệu ứng lửa lớn dần khi trúng tên lửa
 
     private Coroutine effectItem;//Coroutine thực thi hiệu ứng item
+    private Coroutine defrostIce;
     public Coroutine animHeathBar;
 
     private void Awake()
@@ -184,9 +185,8 @@ public abstract class StickMan : MonoBehaviour
         }
         // Animated drain; the coroutine only lowers the bar, so a heal never goes through here.
         SetHealthBar(true);
-        // Any hit that leaves hp at zero or below runs the death steps, even when isDie is already
-        // true.
-        if (curHp <= 0)//Nhân vật chết
+        // The death steps run once, on the first hit that leaves hp at zero or below.
+        if (curHp <= 0 && !isDie)//Nhân vật chết
         {
             isDie = true;
             ReleaseBow();//Giải tỏa nây cung
@@ -216,6 +216,11 @@ public abstract class StickMan : MonoBehaviour
         if(isBoss)
         {
             SpawnDamageGotTxt(Color.white, damage);
+        }
+        // Same end-game rule as GetHit: the player is kept at 1 hp.
+        if (Manager.instance.isEndGame && isPlayer && curHp <= 0)
+        {
+            curHp = 1;
         }
         SetHealthBar(true);
         // The isDie check keeps a second blast from running the death steps twice.
@@ -424,6 +429,12 @@ public abstract class StickMan : MonoBehaviour
         }
         //Dừng phun lửa nhỏ dần
         effectSmallFire.Stop();
+        // Same end-game rule as GetHit: the player is kept at 1 hp, so neither the dying fire nor
+        // the death branch below runs.
+        if (Manager.instance.isEndGame && isPlayer && curHp <= 0)
+        {
+            curHp = 1;
+        }
         //Bắt đầu phun lửa lớn dần
         if (curHp <= 0)
         {
@@ -434,12 +445,6 @@ public abstract class StickMan : MonoBehaviour
             effectDeadFire.gameObject.SetActive(true);
             effectDeadFire.Play();
             SoundAndAudioManager.instance.SetAudioHuman(GetComponent<AudioSource>(), SoundAndAudioManager.instance.fireGrowSmall);
-        }
-        // Same end-game rule as GetHit: the player is kept at 1 hp, so the death branch below is
-        // skipped.
-        if (Manager.instance.isEndGame && isPlayer && curHp <= 0)
-        {
-            curHp = 1;
         }
         if (!isDie && curHp <= 0)
         {
@@ -472,13 +477,17 @@ public abstract class StickMan : MonoBehaviour
         isFreeze = true;
         SoundAndAudioManager.instance.SetAudioHuman(GetComponent<AudioSource>(), SoundAndAudioManager.instance.ice);
         effectFreeze.SetActive(true);
-        StartCoroutine(DefrostIce(timeFreeze));
+        // A second ice hit restarts the timer, so the fighter stays frozen for the full new time.
+        if (defrostIce != null)
+        {
+            StopCoroutine(defrostIce);
+        }
+        defrostIce = StartCoroutine(DefrostIce(timeFreeze));
     }
 
     //Phương thức tan băng
     public IEnumerator DefrostIce(float timeFreeze)
     {
-        // A second ice hit starts another timer; whichever timer ends first thaws the fighter.
         yield return new WaitForSeconds(timeFreeze);
         isFreeze = false;
         effectFreeze.SetActive(false);

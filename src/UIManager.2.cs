@@ -408,10 +408,9 @@ public partial class UIManager : MonoBehaviour
         yxlog("OnEndScrollLeftVipAccessPanel");
         vipAccessPanel.GetComponent<VipAccessScroll>().ResetAutoScroll();
         // After a left scroll the card ahead of the current one is moved 2324 units, four steps of
-        // 581, back from the last position, so it reappears on the left. Index 3 would ask for
-        // child 4, past the four cards.
-        contentVipAccess.GetChild(curBenefitVipAccess % 4 + 1).GetComponent<RectTransform>().anchoredPosition = new Vector2(lastAxisContent - 2324, contentVipAccess.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y);
-        lastAxisContent = contentVipAccess.GetChild(curBenefitVipAccess % 4 + 1).GetComponent<RectTransform>().anchoredPosition.x;
+        // 581, back from the last position, so it reappears on the left. After card 3 comes card 0.
+        contentVipAccess.GetChild((curBenefitVipAccess + 1) % 4).GetComponent<RectTransform>().anchoredPosition = new Vector2(lastAxisContent - 2324, contentVipAccess.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y);
+        lastAxisContent = contentVipAccess.GetChild((curBenefitVipAccess + 1) % 4).GetComponent<RectTransform>().anchoredPosition.x;
     }
 
     public void PressedBackBtnVipAccesPanel()

@@ -94,6 +94,7 @@ public partial class UIManager : MonoBehaviour
     {
         var value = 0;
         newOutfits.Clear();
+        outfitLockeds.Clear();
         foreach (Transform content in contentOutfitPanel)
         {
             if (content.childCount > 2)
@@ -180,12 +181,12 @@ public partial class UIManager : MonoBehaviour
         }
         else
             temp = 0;
-        StartCoroutine(SetPersentLineHpOutfit(temp, valueProgress / 60));
+        coInfoHp = StartCoroutine(SetPersentLineHpOutfit(temp, valueProgress / 60));
         if (!isUpgrade)
         {
             float bow = Manager.instance.bows[GameController.instance.currentBow].GetComponent<BowScript>().damage;
             // Damage is scaled by 50 for the fill, so damage 25 shows half a bar.
-            StartCoroutine(SetPersentLine(0, bow / 50));
+            coInfoDmg = StartCoroutine(SetPersentLine(0, bow / 50));
         }
     }
 
@@ -538,7 +539,7 @@ public partial class UIManager : MonoBehaviour
         {
             valueProress += 1 * UpgradeManager.instance.outfitLevel[GameController.instance.currentOutfit];
         }
-        StartCoroutine(SetAnimProgressInfoHpBowStorePanel(valueProress / 60, 0));
+        coInfoHp = StartCoroutine(SetAnimProgressInfoHpBowStorePanel(valueProress / 60, 0));
         infoNameBowStorePanel.text = geten2ch(accessoryUI.nameBow, "the_bank_sans_medium", "super_bold_italic", "UIManager");
         if (weaponSelectedBowStore.childCount > 0)
         {

@@ -24,9 +24,9 @@ public partial class UIManager : MonoBehaviour
         // Values are scaled by 1/50 for the size animation. During an upgrade it grows from the
         // old base size, otherwise it grows from zero.
         if (isUpgrade)
-            StartCoroutine(SetAnimProgressInfoDamageBowStorePanel(dmg1 / 50, dmg2 / 50));
+            coInfoDmg = StartCoroutine(SetAnimProgressInfoDamageBowStorePanel(dmg1 / 50, dmg2 / 50));
         else
-            StartCoroutine(SetAnimProgressInfoDamageBowStorePanel(dmg1 / 50, 0));
+            coInfoDmg = StartCoroutine(SetAnimProgressInfoDamageBowStorePanel(dmg1 / 50, 0));
         infoDamageBowStorePanel.text = string.Empty + dmg1;
         // Flags are checked in this order and the first match wins. Double variants show two arrow
         // icons, triple variants three, and anything else one. The fifth-slot icons are always
@@ -647,7 +647,7 @@ public partial class UIManager : MonoBehaviour
         SetScoreTxtWinGameModeCampain();
         SetLevelTxtWinGameModeCampain();
         SetLevelTxtMainPanel();
-        mode2PlayerPanel.SetActive(false);
+        modeCampainPanel.SetActive(false);
         endWinModeCampainPanel.SetActive(true);
         DeepFindChild(endWinModeCampainPanel.transform, "endWinModeCampainPanel");
         // This path lookup also needs the win panel to be active first.

@@ -221,9 +221,7 @@ public partial class UIManager : MonoBehaviour
     }
     IEnumerator SetPersentLineHpBowStore(float start, float progress)
     {
-        // This bar starts from 0 rather than start, while the step size still uses progress -
-        // start, so it ends below progress when start is above 0.
-        progressHpBowStore.fillAmount = 0;
+        progressHpBowStore.fillAmount = start;
         int numberOfStep = 7;
         for (int i = 0; i < numberOfStep; i++)
         {
@@ -239,12 +237,12 @@ public partial class UIManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Raises the bar by 0.1 every 0.02 s until it reaches exp / expEnough. It never lowers the
-    /// bar, and a target above 1 keeps the loop running, since fillAmount is clamped to 1.
+    /// Raises the bar by 0.1 every 0.02 s until it reaches exp / expEnough, or full when exp is
+    /// more than enough. It never lowers the bar.
     /// </summary>
     IEnumerator SetPersentLineBarModeCampainCoroutine(float expEnough)
     {
-        while (progressBarModeCampainPanel.fillAmount < GameController.instance.exp / expEnough)
+        while (progressBarModeCampainPanel.fillAmount < Mathf.Min(GameController.instance.exp / expEnough, 1f))
         {
             if (progressBarModeCampainPanel.fillAmount + 0.1f > GameController.instance.exp / expEnough)
             {

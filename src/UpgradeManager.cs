@@ -24,11 +24,11 @@ public class UpgradeManager : MonoBehaviour
         bowPiece = new int[GameController.instance.bows.Length];
         outfitLevel = PlayerPrefsX.GetIntArray("OutfitLevel");
 
-        // A saved array shorter than the current catalogue is reset to all zeros, which discards
-        // existing levels rather than extending them.
+        // A saved array shorter than the current catalogue is extended with zeros, keeping the
+        // levels already earned.
         if (outfitLevel.Length < GameController.instance.outfitOfPlayers.Length)
         {
-            outfitLevel = new int[GameController.instance.outfitOfPlayers.Length];
+            System.Array.Resize(ref outfitLevel, GameController.instance.outfitOfPlayers.Length);
             PlayerPrefsX.SetIntArray("OutfitLevel", outfitLevel);
         }
 
@@ -36,7 +36,7 @@ public class UpgradeManager : MonoBehaviour
 
         if (bowLevel.Length < GameController.instance.bows.Length)
         {
-            bowLevel = new int[GameController.instance.bows.Length];
+            System.Array.Resize(ref bowLevel, GameController.instance.bows.Length);
             PlayerPrefsX.SetIntArray("BowLevel", bowLevel);
         }
 

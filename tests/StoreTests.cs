@@ -27,7 +27,10 @@ public class StoreTests : GameTest
     [Fact]
     public void OutfitStoreEquipsAndUpgradesForGoldWornNextBattle()
     {
-        Start("{\"Gold\": 5000, \"OutfitUnlocked\": \"1,3\", \"IsPlayTutorial\": 1}");
+        // Levels saved before the catalogue grew are kept, and the arrays extended.
+        Start("{\"Gold\": 5000, \"OutfitUnlocked\": \"1,3\", \"OutfitLevel\": \"4\", \"BowLevel\": \"3\", \"IsPlayTutorial\": 1}");
+        Assert.Equal(3, PlayerPrefsX.GetIntArray("BowLevel")[0]);
+        Assert.Equal(Game.bows.Length, PlayerPrefsX.GetIntArray("BowLevel").Length);
         string screen = Run("tap UIManager.PressedOutFitBtnMainPanel", "slot outfit 3", "wait 1",
             "tap UIManager.PressedUpgradeOutfitStore", "wait 1", "screen");
         Assert.Equal(2, PlayerPrefs.GetInt("CurOutfit"));
@@ -40,6 +43,7 @@ public class StoreTests : GameTest
         Assert.Contains("its button takes no tap now", Run("tap UIManager.PressedUpgradeOutfitStore", "wait 2"));
         Assert.Equal(3000, PlayerPrefs.GetInt("Gold"));
         Assert.Equal(1, PlayerPrefsX.GetIntArray("OutfitLevel")[2]);
+        Assert.Equal(4, PlayerPrefsX.GetIntArray("OutfitLevel")[0]);
         // Worn in the next battle: base 20 hp, the outfit's 1 and 2 per level.
         screen = Run("tap UIManager.PressedBackBtnOutFitPanel", "tap UIManager.PressedModeCampainBtnMainPanel", "wait 1", "screen");
         Assert.Contains("Player(Clone) hp 23/23", screen);
