@@ -148,7 +148,7 @@ public partial class UIManager : MonoBehaviour
         // The bow shown comes from idBowBonusWatAdsBonusPanel indexed by countWatchAdsBonus, so
         // that array must have an entry for every count this panel can be opened with.
         GameObject bowBonus = Instantiate(bowUI[idBowBonusWatAdsBonusPanel[GameController.instance.countWatchAdsBonus]].character, bowParentGetVideoRewardPanel);
-        bowBonus.transform.localScale = new Vector3(1f, 1f, 1f);
+        bowBonus.transform.localScale = Vector3.one;
         bowBonus.transform.localPosition = Vector3.zero;
 
         getVideoRewardPanel.SetActive(true);

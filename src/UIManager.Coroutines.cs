@@ -61,9 +61,8 @@ public partial class UIManager : MonoBehaviour
                     StartCoroutine(g.GetComponent<BlackListUI>().SetEndBossDefeat((oldOutfitBlackLists.Count + 1) * 0.25f));
                 }
 
-                string name = Manager.instance.outfitOfPlayers[oldOutfitBlackLists[i]].outfit.GetComponent<OufitController>().nameOutfit;
-                string vnName = geten2ch(name, "", "", "nameOutfit");
-                g.transform.GetChild(0).GetChild(3).GetComponent<Text>().text = vnName;
+                string outfitName = Manager.instance.outfitOfPlayers[oldOutfitBlackLists[i]].outfit.GetComponent<OufitController>().nameOutfit;
+                g.transform.GetChild(0).GetChild(3).GetComponent<Text>().text = geten2ch(outfitName, "", "", "nameOutfit");
 
                 // Rows are staggered 0.25 s apart: row 0 at 0 s, row 3 at 0.75 s.
                 StartCoroutine(g.GetComponent<BlackListUI>().OnStartBlackList(0.25f * i));

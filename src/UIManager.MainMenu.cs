@@ -23,8 +23,7 @@ public partial class UIManager : MonoBehaviour
         DeepFindChild(bowStorePanel.transform, "bowStorePanel");
 
         // Transform.Find also finds the button that Start has already hidden.
-        GameObject adsTMP = bowStorePanel.transform.Find("Bottom/Ads").gameObject;
-        adsTMP.SetActive(false);
+        bowStorePanel.transform.Find("Bottom/Ads").gameObject.SetActive(false);
 
         OnStartBowStorePanel();
 
@@ -233,8 +232,8 @@ public partial class UIManager : MonoBehaviour
     public void PressedWatchAdsBonusMainPanel()
     {
         yxlog("PressedWatchAdsBonusMainPanel");
-        AndroidJavaClass OTTUClass = new AndroidJavaClass("com.eldario.infa.u2jgame");
-        OTTUClass.CallStatic("showPosAds", "videomainmenu", "UIManager PressedWatchAdsBonusMainPanel");
+        AndroidJavaClass ajc = new AndroidJavaClass("com.eldario.infa.u2jgame");
+        ajc.CallStatic("showPosAds", "videomainmenu", "UIManager PressedWatchAdsBonusMainPanel");
     }
     
     //TAKE PHOTO PANEL
@@ -520,9 +519,8 @@ public partial class UIManager : MonoBehaviour
                 }
                 
                 string outfitName = Manager.instance.outfitOfPlayers[outfitBlackLists[i]].outfit.GetComponent<OufitController>().nameOutfit;
-                string name = geten2ch(outfitName, "", "", "nameOutfit");
 
-                player.transform.GetChild(0).GetChild(3).GetComponent<Text>().text = name;
+                player.transform.GetChild(0).GetChild(3).GetComponent<Text>().text = geten2ch(outfitName, "", "", "nameOutfit");
                 StartCoroutine(player.GetComponent<BlackListUI>().OnStartBlackList(0.25f * i));
             }
     }
@@ -792,7 +790,7 @@ public partial class UIManager : MonoBehaviour
         PlayerPrefs.SetInt("EndLv", GameController.instance.endLv);
 
         bowBlackLists.Clear();
-        List<int> bowBlackListsPLayerPrefs = new List<int>();
+        List<int> bowBlackListsPlayerPrefs = new List<int>();
         outfitBlackLists.Clear();
         List<int> outfitBlackListsPlayerPrefs = new List<int>();
         // Every 18 levels switch to a different bow pool: levels 0-17 use bow1, 18-35 use
@@ -806,33 +804,33 @@ public partial class UIManager : MonoBehaviour
                     // Each boss index steps through the pool starting at level - 1 and wraps with
                     // modulo. For example level 5 with a pool of 4 gives indices 0, 1, 2 for three
                     // bosses. An empty pool would make this a divide by zero.
-                    int bowRandom = (GameController.instance.level - 1 + i) % GameController.instance.bow1.Count;
-                    bowBlackListsPLayerPrefs.Add(GameController.instance.bow1[bowRandom]);
-                    bowBlackLists.Add(GameController.instance.bow1[bowRandom]);
+                    int bowIndex = (GameController.instance.level - 1 + i) % GameController.instance.bow1.Count;
+                    bowBlackListsPlayerPrefs.Add(GameController.instance.bow1[bowIndex]);
+                    bowBlackLists.Add(GameController.instance.bow1[bowIndex]);
                 }
 
                 for (int i = 0; i < numLvInBoss; i++)
                 {
                     // Outfits cycle through 18 indices, so outfitOfPlayers must hold at least 18
                     // entries.
-                    int outfitRandom = (GameController.instance.level - 1 + i) % 18;
-                    outfitBlackListsPlayerPrefs.Add(outfitRandom);
-                    outfitBlackLists.Add(outfitRandom);
+                    int outfitIndex = (GameController.instance.level - 1 + i) % 18;
+                    outfitBlackListsPlayerPrefs.Add(outfitIndex);
+                    outfitBlackLists.Add(outfitIndex);
                 }
                 break;
             case 1:
                 for (int i = 0; i < numLvInBoss; i++)
                 {
-                    int bowRandom = (GameController.instance.level - 1 + i) % GameController.instance.bow2Discrete.Count;
-                    bowBlackListsPLayerPrefs.Add(GameController.instance.bow2Discrete[bowRandom]);
-                    bowBlackLists.Add(GameController.instance.bow2Discrete[bowRandom]);
+                    int bowIndex = (GameController.instance.level - 1 + i) % GameController.instance.bow2Discrete.Count;
+                    bowBlackListsPlayerPrefs.Add(GameController.instance.bow2Discrete[bowIndex]);
+                    bowBlackLists.Add(GameController.instance.bow2Discrete[bowIndex]);
                 }
                 
                 for (int i = 0; i < numLvInBoss; i++)
                 {
-                    int outfitRandom = (GameController.instance.level - 1 + i) % 18;
-                    outfitBlackListsPlayerPrefs.Add(outfitRandom);
-                    outfitBlackLists.Add(outfitRandom);
+                    int outfitIndex = (GameController.instance.level - 1 + i) % 18;
+                    outfitBlackListsPlayerPrefs.Add(outfitIndex);
+                    outfitBlackLists.Add(outfitIndex);
                 }
                 break;
             case 2:
@@ -840,46 +838,46 @@ public partial class UIManager : MonoBehaviour
                 {
                     // The two pools act as one list: indices below bow2Together.Count read
                     // bow2Together, and the rest are shifted down into bow3Discrete.
-                    int bowRandom = (GameController.instance.level - 1 + i) % (GameController.instance.bow2Together.Count + GameController.instance.bow3Discrete.Count);
-                    if (bowRandom < GameController.instance.bow2Together.Count)
+                    int bowIndex = (GameController.instance.level - 1 + i) % (GameController.instance.bow2Together.Count + GameController.instance.bow3Discrete.Count);
+                    if (bowIndex < GameController.instance.bow2Together.Count)
                     {
-                        bowBlackListsPLayerPrefs.Add(GameController.instance.bow2Together[bowRandom]);
-                        bowBlackLists.Add(GameController.instance.bow2Together[bowRandom]);
+                        bowBlackListsPlayerPrefs.Add(GameController.instance.bow2Together[bowIndex]);
+                        bowBlackLists.Add(GameController.instance.bow2Together[bowIndex]);
                     }
                     else
                     {
-                        bowBlackListsPLayerPrefs.Add(GameController.instance.bow3Discrete[bowRandom - GameController.instance.bow2Together.Count]);
-                        bowBlackLists.Add(GameController.instance.bow3Discrete[bowRandom - GameController.instance.bow2Together.Count]);
+                        bowBlackListsPlayerPrefs.Add(GameController.instance.bow3Discrete[bowIndex - GameController.instance.bow2Together.Count]);
+                        bowBlackLists.Add(GameController.instance.bow3Discrete[bowIndex - GameController.instance.bow2Together.Count]);
                     }
                 }
                 
                 for (int i = 0; i < numLvInBoss; i++)
                 {
-                    int outfitRandom = (GameController.instance.level - 1 + i) % 18;
-                    outfitBlackListsPlayerPrefs.Add(outfitRandom);
-                    outfitBlackLists.Add(outfitRandom);
+                    int outfitIndex = (GameController.instance.level - 1 + i) % 18;
+                    outfitBlackListsPlayerPrefs.Add(outfitIndex);
+                    outfitBlackLists.Add(outfitIndex);
                 }
                 break;
             default:
                 for (int i = 0; i < numLvInBoss; i++)
                 {
-                    int bowRandom = (GameController.instance.level - 1 + i) % GameController.instance.bow3Together.Count;
-                    bowBlackListsPLayerPrefs.Add(GameController.instance.bow3Together[bowRandom]);
-                    bowBlackLists.Add(GameController.instance.bow3Together[bowRandom]);
+                    int bowIndex = (GameController.instance.level - 1 + i) % GameController.instance.bow3Together.Count;
+                    bowBlackListsPlayerPrefs.Add(GameController.instance.bow3Together[bowIndex]);
+                    bowBlackLists.Add(GameController.instance.bow3Together[bowIndex]);
                 }
                 
                 for (int i = 0; i < numLvInBoss; i++)
                 {
-                    int outfitRandom = (GameController.instance.level - 1 + i) % 18;
-                    outfitBlackListsPlayerPrefs.Add(outfitRandom);
-                    outfitBlackLists.Add(outfitRandom);
+                    int outfitIndex = (GameController.instance.level - 1 + i) % 18;
+                    outfitBlackListsPlayerPrefs.Add(outfitIndex);
+                    outfitBlackLists.Add(outfitIndex);
                 }
                 break;
         }
         
         // Both lists are saved in the same order as bowBlackLists and outfitBlackLists so they can
         // be rebuilt index by index.
-        PlayerPrefsX.SetIntArray("BowBoss", bowBlackListsPLayerPrefs.ToArray());
+        PlayerPrefsX.SetIntArray("BowBoss", bowBlackListsPlayerPrefs.ToArray());
         PlayerPrefsX.SetIntArray("OutfitBoss", outfitBlackListsPlayerPrefs.ToArray());
     }
 

@@ -77,8 +77,8 @@ public partial class UIManager : MonoBehaviour
     public void OnEndGamePvP()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.yyxx.infa.u2jgame");
-        string[] argsssa = { "intervalpassgame", "UIManager OnEndGamePvP" };
-        jc.CallStatic("showPosAds", argsssa);
+        string[] adArgs = { "intervalpassgame", "UIManager OnEndGamePvP" };
+        jc.CallStatic("showPosAds", adArgs);
         SoundAndAudioManager.instance.GetComponent<AudioSource>().enabled = false;
         Manager.instance.OnEndGamePvP();
         // Equal scores count as a draw. Only a strict lead names a winner.
@@ -131,8 +131,8 @@ public partial class UIManager : MonoBehaviour
     public void PressedReplayBtnEndGamePvP()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.yyxx.infa.u2jgame");
-        string[] argsssa = { "intervallostgame", "UIManager PressedAdsBtnWinGameModeCampain" };
-        jc.CallStatic("showPosAds", argsssa);
+        string[] adArgs = { "intervallostgame", "UIManager PressedAdsBtnWinGameModeCampain" };
+        jc.CallStatic("showPosAds", adArgs);
         UnityEvent showAdEvent = new UnityEvent();
         showAdEvent.AddListener(() =>
         {
@@ -157,8 +157,8 @@ public partial class UIManager : MonoBehaviour
     public void PressedHomeBtnEndGamePvP()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.yyxx.infa.u2jgame");
-        string[] argsssa = { "intervallostgame", "UIManager PressedAdsBtnWinGameModeCampain" };
-        jc.CallStatic("showPosAds", argsssa);
+        string[] adArgs = { "intervallostgame", "UIManager PressedAdsBtnWinGameModeCampain" };
+        jc.CallStatic("showPosAds", adArgs);
         LormeTix.Bridge.BridgeController.instance.ShowIntersitialAd(true, null);
         endgamePvPPanel.SetActive(false);
         GameController.instance.stateGame = StateGame.StartGame;
@@ -409,13 +409,13 @@ public partial class UIManager : MonoBehaviour
     /// </summary>
     public void PressedRateNowRatePanel()
     {
-        UnityEvent showAdEvent = new UnityEvent();
-        showAdEvent.AddListener(() =>
+        UnityEvent rateEvent = new UnityEvent();
+        rateEvent.AddListener(() =>
         {
             PlayerPrefs.SetInt("IsRate", 1);
             ratePanel.SetActive(false);
         });
-        LormeTix.Bridge.BridgeController.instance.RateGame(showAdEvent);
+        LormeTix.Bridge.BridgeController.instance.RateGame(rateEvent);
     }
 
     public void PressedLaterNowRatePanel()
@@ -539,7 +539,7 @@ public partial class UIManager : MonoBehaviour
                 // idList[index] is the value just added to resultList for this step, so the
                 // preview matches what is saved.
                 GameObject character = Instantiate(bowUI[idList[index]].character, bowParentWatchAdsBonusPanel[i]);
-                character.transform.localScale = new Vector3(1,1,1);
+                character.transform.localScale = Vector3.one;
                 character.transform.localPosition = Vector3.zero;  
             }
             PlayerPrefsX.SetIntArray("IDBowBonusWatAdsBonusPanel", resultList.ToArray());
@@ -554,7 +554,7 @@ public partial class UIManager : MonoBehaviour
                     Destroy(bowParentWatchAdsBonusPanel[i].GetChild(0).gameObject);
                 }
                 GameObject character = Instantiate(bowUI[idBowBonusWatAdsBonusPanel[i]].character, bowParentWatchAdsBonusPanel[i]);
-                character.transform.localScale = new Vector3(1,1,1);
+                character.transform.localScale = Vector3.one;
                 character.transform.localPosition = Vector3.zero;  
             }
         }

@@ -13,21 +13,21 @@ public partial class UIManager : MonoBehaviour
         yxlog("SetValueInfoBowSelecetedBowStorePanel");
         // Base damage comes from Manager's bow list, but the arrow-count flags below are read from
         // GameController's bow list, so both lists must share the same ID order.
-        float dmg1 = Manager.instance.bows[ID].GetComponent<BowScript>().damage;
-        float dmg2 = dmg1;
+        float damage = Manager.instance.bows[ID].GetComponent<BowScript>().damage;
+        float baseDamage = damage;
         // Each upgrade level adds 30% of base damage. Example: base 50 at level 2 gives 50 +
         // 0.3*2*50 = 80.
         if (UpgradeManager.instance.bowLevel[ID] > 0)
         {
-            dmg1 += 0.3f * UpgradeManager.instance.bowLevel[ID] * dmg1;
+            damage += 0.3f * UpgradeManager.instance.bowLevel[ID] * damage;
         }
         // Values are scaled by 1/50 for the size animation. During an upgrade it grows from the
         // old base size, otherwise it grows from zero.
         if (isUpgrade)
-            coInfoDmg = StartCoroutine(SetAnimProgressInfoDamageBowStorePanel(dmg1 / 50, dmg2 / 50));
+            coInfoDmg = StartCoroutine(SetAnimProgressInfoDamageBowStorePanel(damage / 50, baseDamage / 50));
         else
-            coInfoDmg = StartCoroutine(SetAnimProgressInfoDamageBowStorePanel(dmg1 / 50, 0));
-        infoDamageBowStorePanel.text = string.Empty + dmg1;
+            coInfoDmg = StartCoroutine(SetAnimProgressInfoDamageBowStorePanel(damage / 50, 0));
+        infoDamageBowStorePanel.text = string.Empty + damage;
         // Flags are checked in this order and the first match wins. Double variants show two arrow
         // icons, triple variants three, and anything else one. The fifth-slot icons are always
         // hidden here.
@@ -92,7 +92,7 @@ public partial class UIManager : MonoBehaviour
             yield return null;
         }
 
-        infoDamageBowStorePanel.rectTransform.sizeDelta = new Vector2(25 + (float)(progress * 30), 25 + (float)(progress * 30));
+        infoDamageBowStorePanel.rectTransform.sizeDelta = new Vector2(25 + progress * 30, 25 + progress * 30);
     }
 
     /// <summary>
@@ -108,7 +108,7 @@ public partial class UIManager : MonoBehaviour
             yield return null;
         }
 
-        infoHpBowStorePanel.rectTransform.sizeDelta = new Vector2(25 + (float)(progress * 10), 25 + (float)(progress * 10));
+        infoHpBowStorePanel.rectTransform.sizeDelta = new Vector2(25 + progress * 10, 25 + progress * 10);
     }
 
     public void PressedInfoBtnBowStorePanel()
@@ -157,9 +157,9 @@ public partial class UIManager : MonoBehaviour
         }
         // The model is placed in world space first, then reset to unit scale and zero local offset
         // inside the panel.
-        GameObject yoo = Instantiate(bowUI.character, Vector3.zero, Quaternion.identity, newBowGetNewWeaponPanel);
-        yoo.transform.localScale = Vector3.one;
-        yoo.transform.localPosition = Vector3.zero;
+        GameObject bowPreview = Instantiate(bowUI.character, Vector3.zero, Quaternion.identity, newBowGetNewWeaponPanel);
+        bowPreview.transform.localScale = Vector3.one;
+        bowPreview.transform.localPosition = Vector3.zero;
         bowlockeds.Remove(bowUI);
         isEquipBow = true;
     }
@@ -450,17 +450,15 @@ public partial class UIManager : MonoBehaviour
     {
         yxlog("OnBossStartAppear");
         animBoss.transform.GetChild(0).gameObject.SetActive(true);
-        Behaviour yoo = animBoss.GetComponent<Animator>();
-        yoo.enabled = true;
+        animBoss.GetComponent<Animator>().enabled = true;
         animBoss.SetActive(true);
         if (GameController.instance.music == 1)
             animBoss.GetComponent<AudioSource>().Play();
         // The boss comes from outfitBlackLists and cycles through startLv to endLv. Example:
         // startLv 1, endLv 5, level 7 gives (7-1)%5 = index 1. Level must be at least startLv, or
         // the C# remainder goes negative.
-        string temp1 = Manager.instance.outfitOfPlayers[outfitBlackLists[(GameController.instance.level - GameController.instance.startLv) % (GameController.instance.endLv - GameController.instance.startLv + 1)]].outfit.GetComponent<OufitController>().nameOutfit;
-        string temp2 = geten2ch(temp1, "", "", "nameOutfit");
-        nameBoss.text = temp2;
+        string bossName = Manager.instance.outfitOfPlayers[outfitBlackLists[(GameController.instance.level - GameController.instance.startLv) % (GameController.instance.endLv - GameController.instance.startLv + 1)]].outfit.GetComponent<OufitController>().nameOutfit;
+        nameBoss.text = geten2ch(bossName, "", "", "nameOutfit");
         progressBarModeCampainPanel.transform.parent.gameObject.SetActive(false);
         // Overwrites the outfit name set just above with the result of geten2ch on the name plus
         // "BOSS".
@@ -654,9 +652,8 @@ public partial class UIManager : MonoBehaviour
         GameObject.Find("Canvas/EndWinGameModeCampainPanel/Bottom/Ads").SetActive(true);
         // The next boss uses the same cyclic index as OnBossStartAppear. The level was already
         // advanced, so this is the coming boss.
-        string temp1 = Manager.instance.outfitOfPlayers[outfitBlackLists[(GameController.instance.level - GameController.instance.startLv) % (GameController.instance.endLv - GameController.instance.startLv + 1)]].outfit.GetComponent<OufitController>().nameOutfit;
-        string temp2 = geten2ch(temp1, "", "", "nameOutfit");
-        nameNextBossEndWinGameModeCampain.text = temp2;
+        string nextBossName = Manager.instance.outfitOfPlayers[outfitBlackLists[(GameController.instance.level - GameController.instance.startLv) % (GameController.instance.endLv - GameController.instance.startLv + 1)]].outfit.GetComponent<OufitController>().nameOutfit;
+        nameNextBossEndWinGameModeCampain.text = geten2ch(nextBossName, "", "", "nameOutfit");
 
         // Outfit and bow come from separate blacklists at the same index, so both must cover the
         // full startLv to endLv range.

@@ -13,7 +13,7 @@ public partial class UIManager : MonoBehaviour
     {
         yxlog("OnStartOutfitPanel");
         infoObjOutfitPanel.SetActive(false);
-        var value = 0;
+        var slotIndex = 0;
         outfitLockeds.Clear();
         foreach (Transform content in contentOutfitPanel)
         {
@@ -26,14 +26,14 @@ public partial class UIManager : MonoBehaviour
                     var count = 0;
                     for (int j = 0; j < outfitUnlockeds.Count; j++)
                     {
-                        // outfitUnlockeds holds 1-based outfit IDs, while value is a 0-based
+                        // outfitUnlockeds holds 1-based outfit IDs, while slotIndex is a 0-based
                         // running index over every slot in all the large groups. So a stored ID n
-                        // matches the slot where value is n - 1. For example, a stored 4 marks the
+                        // matches the slot where slotIndex is n - 1. For example, a stored 4 marks the
                         // fourth slot overall. The order of the groups and their children must
                         // follow the ID order.
-                        if (outfitUnlockeds[j] - 1 == value)
+                        if (outfitUnlockeds[j] - 1 == slotIndex)
                         {
-                            content.GetChild(i).GetComponent<AccessoryUI>().UpdateMission(outfitUnlockeds[j] - 1 == value, 0);
+                            content.GetChild(i).GetComponent<AccessoryUI>().UpdateMission(outfitUnlockeds[j] - 1 == slotIndex, 0);
                             break;
                         }
                         count++;
@@ -48,15 +48,14 @@ public partial class UIManager : MonoBehaviour
                         content.GetChild(i).GetComponent<AccessoryUI>().UpdateMission(false, outfitPanel.GetComponent<SuperScrollUI>().valueAccessory[(content.GetChild(i).GetComponent<AccessoryUI>().ID - 1) / 6]);
                         outfitLockeds.Add(content.GetChild(i).GetComponent<AccessoryUI>());
                     }
-                    value++;
+                    slotIndex++;
                 }
             }
             else
             {
                 if (content.GetChild(0).GetComponent<AccessoryUI>().isVipAccess)
                 {
-                    var isVip = GameController.instance.isVipAccess;
-                    if (isVip == 1)
+                    if (GameController.instance.isVipAccess == 1)
                     {
                         content.GetChild(0).GetComponent<AccessoryUI>().mask.SetActive(false);
                         content.GetChild(0).GetComponent<AccessoryUI>().canUse = true;
@@ -72,8 +71,7 @@ public partial class UIManager : MonoBehaviour
                 {
                     // A missing "IsNoelPack" key reads as 0, which leaves the slot masked and
                     // unusable.
-                    var isNoel = PlayerPrefs.GetInt("IsNoelPack");
-                    if (isNoel == 1)
+                    if (PlayerPrefs.GetInt("IsNoelPack") == 1)
                     {
                         content.GetChild(0).GetComponent<AccessoryUI>().mask.SetActive(false);
                         content.GetChild(0).GetComponent<AccessoryUI>().canUse = true;
@@ -92,7 +90,7 @@ public partial class UIManager : MonoBehaviour
 
     public void UpdateListOutfitUnlockeds()
     {
-        var value = 0;
+        var slotIndex = 0;
         newOutfits.Clear();
         outfitLockeds.Clear();
         foreach (Transform content in contentOutfitPanel)
@@ -104,9 +102,9 @@ public partial class UIManager : MonoBehaviour
                     var count = 0;
                     for (int j = 0; j < outfitUnlockeds.Count; j++)
                     {
-                        if (outfitUnlockeds[j] - 1 == value)
+                        if (outfitUnlockeds[j] - 1 == slotIndex)
                         {
-                            content.GetChild(i).GetComponent<AccessoryUI>().UpdateMission(outfitUnlockeds[j] - 1 == value, 0);
+                            content.GetChild(i).GetComponent<AccessoryUI>().UpdateMission(outfitUnlockeds[j] - 1 == slotIndex, 0);
                             break;
                         }
                         count++;
@@ -120,7 +118,7 @@ public partial class UIManager : MonoBehaviour
                         if (outfit != null)
                             newOutfits.Add(outfit);
                     }
-                    value++;
+                    slotIndex++;
                 }
             }
         }
@@ -170,23 +168,23 @@ public partial class UIManager : MonoBehaviour
         yxlog("SetValueInfoOutfitSelectedOutfitStorePanel");
         // The HP bar fills to (6 + level) / 60. Level 3 gives 9/60 = 0.15.
         var valueProgress = 6f;
-        float temp;
+        float prevProgress;
         if (UpgradeManager.instance.outfitLevel[ID] > 0)
         {
-            valueProgress += 1 * UpgradeManager.instance.outfitLevel[ID];
+            valueProgress += UpgradeManager.instance.outfitLevel[ID];
             if (isUpgrade)
-                temp = (valueProgress - 1) / 60;
+                prevProgress = (valueProgress - 1) / 60;
             else
-                temp = 0;
+                prevProgress = 0;
         }
         else
-            temp = 0;
-        coInfoHp = StartCoroutine(SetPersentLineHpOutfit(temp, valueProgress / 60));
+            prevProgress = 0;
+        coInfoHp = StartCoroutine(SetPersentLineHpOutfit(prevProgress, valueProgress / 60));
         if (!isUpgrade)
         {
-            float bow = Manager.instance.bows[GameController.instance.currentBow].GetComponent<BowScript>().damage;
+            float bowDamage = Manager.instance.bows[GameController.instance.currentBow].GetComponent<BowScript>().damage;
             // Damage is scaled by 50 for the fill, so damage 25 shows half a bar.
-            coInfoDmg = StartCoroutine(SetPersentLine(0, bow / 50));
+            coInfoDmg = StartCoroutine(SetPersentLine(0, bowDamage / 50));
         }
     }
 
@@ -328,13 +326,12 @@ public partial class UIManager : MonoBehaviour
         DeepFindChild(infoCharOutfitPanel.transform, "infoCharOutfitPanel");
     }
 
-    public void GetOutfitUnlockOutfitPanel(AccessoryUI bowUI)
+    public void GetOutfitUnlockOutfitPanel(AccessoryUI accessoryUI)
     {
         yxlog("GetOutfitUnlockOutfitPanel");
         getNewWeaponPanel.SetActive(true);
         DeepFindChild(getNewWeaponPanel.transform, "getNewWeaponPanel");
-        var fixText = geten2ch(bowUI.nameOutfit, "", "", "nameOutfit");
-        nameNewWeapon.text = fixText;
+        nameNewWeapon.text = geten2ch(accessoryUI.nameOutfit, "", "", "nameOutfit");
         if(GameController.instance.music == 1)
         {
             getNewWeaponPanel.GetComponent<AudioSource>().Play();
@@ -348,31 +345,31 @@ public partial class UIManager : MonoBehaviour
 
         // The ID is added before the array is saved below, so the stored "OutfitUnlocked" list
         // includes this outfit.
-        outfitUnlockeds.Add(bowUI.ID);
-        bowUI.canUse = true;
-        bowUI.shopSlotImg.color = bowUI.unLockColor;
-        bowUI.nameOutfitTxt.color = bowUI.lockColor;
+        outfitUnlockeds.Add(accessoryUI.ID);
+        accessoryUI.canUse = true;
+        accessoryUI.shopSlotImg.color = accessoryUI.unLockColor;
+        accessoryUI.nameOutfitTxt.color = accessoryUI.lockColor;
 
-        animGetNewWeapon.SetSkinAndWeapon(Manager.instance.outfitOfPlayers[bowUI.ID - 1].outfit.GetComponent<OufitController>().idAnim,
+        animGetNewWeapon.SetSkinAndWeapon(Manager.instance.outfitOfPlayers[accessoryUI.ID - 1].outfit.GetComponent<OufitController>().idAnim,
                                           Manager.instance.bows[GameController.instance.currentBow].GetComponent<BowScript>().idAnim);
-        animGetNewWeapon.OnStart(Manager.instance.outfitOfPlayers[bowUI.ID - 1].outfit.GetComponent<OufitController>().idAnim,
+        animGetNewWeapon.OnStart(Manager.instance.outfitOfPlayers[accessoryUI.ID - 1].outfit.GetComponent<OufitController>().idAnim,
                                           Manager.instance.bows[GameController.instance.currentBow].GetComponent<BowScript>().idAnim, true);
         PlayerPrefsX.SetIntArray("OutfitUnlocked", outfitUnlockeds.ToArray());
-        idCurrentOutfitUnlock = bowUI.ID;
+        idCurrentOutfitUnlock = accessoryUI.ID;
         if (newBowGetNewWeaponPanel.childCount > 0)
         {
             Destroy(newBowGetNewWeaponPanel.GetChild(0).gameObject);
         }
         // Removing the outfit keeps outfitLockeds limited to outfits that still cannot be used.
-        outfitLockeds.Remove(bowUI);
+        outfitLockeds.Remove(accessoryUI);
         isEquipBow = false;
     }
 
     public void PressedWatchVideooutfitPanel()
     {
         yxlog("PressedWatchVideooutfitPanel");
-        UnityEvent OnComplete = new UnityEvent();
-        OnComplete.AddListener(() =>
+        UnityEvent onComplete = new UnityEvent();
+        onComplete.AddListener(() =>
         {
             // A missing "WatchAds" key reads as 0, so the first completed ad stores 1.
             PlayerPrefs.SetInt("WatchAds", PlayerPrefs.GetInt("WatchAds") + 1);
@@ -385,7 +382,7 @@ public partial class UIManager : MonoBehaviour
         });
         // The listener only runs when the rewarded ad reports completion. It increments the
         // "WatchAds" count and pays 70 gold with its effect.
-        LormeTix.Bridge.BridgeController.instance.ShowRewardedAd(OnComplete, null);
+        LormeTix.Bridge.BridgeController.instance.ShowRewardedAd(onComplete, null);
     }
     #endregion
 
@@ -394,7 +391,7 @@ public partial class UIManager : MonoBehaviour
     {
         yxlog("OnStartBowStorePanel");
         watchAdsBowStorePanel.SetActive(false);
-        var value = 0;
+        var slotIndex = 0;
         bowlockeds.Clear();
         foreach (Transform content in contentBowStorePanel)
         {
@@ -409,8 +406,8 @@ public partial class UIManager : MonoBehaviour
                     for (int j = 0; j < bowUnlockeds.Count; j++)
                     {
                         // Unlike outfits, bowUnlockeds holds 0-based indices, so they are compared
-                        // with value directly.
-                        if (bowUnlockeds[j] == value)
+                        // with slotIndex directly.
+                        if (bowUnlockeds[j] == slotIndex)
                         {
                             content.GetChild(i).GetComponent<BowUI>().UpdateMission(true);
                             break;
@@ -422,15 +419,14 @@ public partial class UIManager : MonoBehaviour
                         content.GetChild(i).GetComponent<BowUI>().UpdateMission(false);
                         bowlockeds.Add(content.GetChild(i).GetComponent<BowUI>());
                     }
-                    value++;
+                    slotIndex++;
                 }
             }
             else if (content.childCount == 2)
             {
                 if (content.GetChild(0).GetComponent<BowUI>().isVipAccess)
                 {
-                    var isVip = GameController.instance.isVipAccess;
-                    if (isVip == 1)
+                    if (GameController.instance.isVipAccess == 1)
                     {
                         content.GetChild(0).GetComponent<BowUI>().mask.SetActive(false);
                         content.GetChild(0).GetComponent<BowUI>().canUse = true;
@@ -444,8 +440,7 @@ public partial class UIManager : MonoBehaviour
                 }
                 else if (content.GetChild(0).GetComponent<BowUI>().isStarterPack)
                 {
-                    var isStarter = PlayerPrefs.GetInt("IsStarterPack");
-                    if (isStarter == 1)
+                    if (PlayerPrefs.GetInt("IsStarterPack") == 1)
                     {
                         content.GetChild(0).GetComponent<BowUI>().mask.SetActive(false);
                         content.GetChild(0).GetComponent<BowUI>().canUse = true;
@@ -461,8 +456,7 @@ public partial class UIManager : MonoBehaviour
                 {
                     // The daily-mission bow follows the "IsRewarded" flag and is usable only when
                     // it equals 1.
-                    var isGold = PlayerPrefs.GetInt("IsRewarded");
-                    if (isGold == 1)
+                    if (PlayerPrefs.GetInt("IsRewarded") == 1)
                     {
                         content.GetChild(0).GetComponent<BowUI>().mask.SetActive(false);
                         content.GetChild(0).GetComponent<BowUI>().canUse = true;
@@ -477,8 +471,7 @@ public partial class UIManager : MonoBehaviour
             }
             else if (content.childCount == 3)
             {
-                var isNoel = PlayerPrefs.GetInt("IsNoelPack");
-                if (isNoel == 1)
+                if (PlayerPrefs.GetInt("IsNoelPack") == 1)
                 {
                     content.GetChild(0).GetComponent<BowUI>().mask.SetActive(false);
                     content.GetChild(0).GetComponent<BowUI>().canUse = true;
@@ -507,7 +500,7 @@ public partial class UIManager : MonoBehaviour
         OnHome();
     }
 
-    public void PressedBowBtnBowStorePanel(BowUI accessoryUI)
+    public void PressedBowBtnBowStorePanel(BowUI bowUI)
     {
         yxlog("PressedBowBtnBowStorePanel");
         // The previous preview is recycled first so child 0 is always the bow being shown. The bow
@@ -517,11 +510,11 @@ public partial class UIManager : MonoBehaviour
             bowParentSelectedBowStore.GetChild(0).gameObject.Recycle();
             arrowParentSelectedBowStore.GetChild(0).gameObject.Recycle();
         }
-        Manager.instance.bows[accessoryUI.ID].GetComponent<BowScript>().bowUI.Spawn(bowParentSelectedBowStore, Vector3.zero).transform.localScale = Vector3.one;
-        Manager.instance.bows[accessoryUI.ID].GetComponent<BowScript>().arrowUI.Spawn(arrowParentSelectedBowStore).transform.localScale = Vector3.one;
+        Manager.instance.bows[bowUI.ID].GetComponent<BowScript>().bowUI.Spawn(bowParentSelectedBowStore, Vector3.zero).transform.localScale = Vector3.one;
+        Manager.instance.bows[bowUI.ID].GetComponent<BowScript>().arrowUI.Spawn(arrowParentSelectedBowStore).transform.localScale = Vector3.one;
         animBowSelectedBowStore.GetComponent<BowUIAnim>().OnStartMove();
-        bowSelected = accessoryUI.ID;
-        bowSelectedTxtBowStorePanel.text = geten2ch(accessoryUI.nameBow, "", "", "UIManager");
+        bowSelected = bowUI.ID;
+        bowSelectedTxtBowStorePanel.text = geten2ch(bowUI.nameBow, "", "", "UIManager");
         if (coInfoDmg != null)
         {
             StopCoroutine(coInfoDmg);
@@ -530,38 +523,38 @@ public partial class UIManager : MonoBehaviour
         {
             StopCoroutine(coInfoHp);
         }
-        SetValueUpgradeBowSelectedBowStorePanel(accessoryUI.ID);
-        SetValueInfoBowSelecetedBowStorePanel(accessoryUI.ID, false);
-        var valueProress = 6f;
+        SetValueUpgradeBowSelectedBowStorePanel(bowUI.ID);
+        SetValueInfoBowSelecetedBowStorePanel(bowUI.ID, false);
+        var valueProgress = 6f;
         // A negative currentOutfit means no outfit is selected. It is checked first so outfitLevel
         // is never indexed with a negative ID, and the bar falls back to the base 6/60.
         if (GameController.instance.currentOutfit >= 0 && UpgradeManager.instance.outfitLevel[GameController.instance.currentOutfit] > 0)
         {
-            valueProress += 1 * UpgradeManager.instance.outfitLevel[GameController.instance.currentOutfit];
+            valueProgress += UpgradeManager.instance.outfitLevel[GameController.instance.currentOutfit];
         }
-        coInfoHp = StartCoroutine(SetAnimProgressInfoHpBowStorePanel(valueProress / 60, 0));
-        infoNameBowStorePanel.text = geten2ch(accessoryUI.nameBow, "the_bank_sans_medium", "super_bold_italic", "UIManager");
+        coInfoHp = StartCoroutine(SetAnimProgressInfoHpBowStorePanel(valueProgress / 60, 0));
+        infoNameBowStorePanel.text = geten2ch(bowUI.nameBow, "the_bank_sans_medium", "super_bold_italic", "UIManager");
         if (weaponSelectedBowStore.childCount > 0)
         {
             Destroy(weaponSelectedBowStore.GetChild(0).gameObject);
         }
-        GameObject bow = Instantiate(accessoryUI.character, weaponSelectedBowStore);
-        bow.transform.localScale = new Vector3(1, 1, 1);
+        GameObject bow = Instantiate(bowUI.character, weaponSelectedBowStore);
+        bow.transform.localScale = Vector3.one;
         bow.transform.localPosition = Vector3.zero;
-        if (accessoryUI.canUse)
+        if (bowUI.canUse)
         {
             // Choosing a usable bow equips it immediately and saves it under "CurBow". Bow IDs are
             // 0-based.
-            GameController.instance.currentBow = accessoryUI.ID;
+            GameController.instance.currentBow = bowUI.ID;
             PlayerPrefs.SetInt("CurBow", GameController.instance.currentBow);
             // Regular bows show the info bubble at their slot. Pack, VIP, daily and Noel bows open
             // the character info panel instead.
-            if (!accessoryUI.isStarterPack && !accessoryUI.isVipAccess && !accessoryUI.isDailyMission && !accessoryUI.isNoel)
+            if (!bowUI.isStarterPack && !bowUI.isVipAccess && !bowUI.isDailyMission && !bowUI.isNoel)
             {
                 infoObjBowStorePanel.SetActive(true);
                 DeepFindChild(infoObjBowStorePanel.transform, "infoObjBowStorePanel");
-                infoObjBowStorePanel.transform.position = accessoryUI.pick.position;
-                infoObjBowStorePanel.transform.GetComponent<InfoCharStoreUI>().parent = accessoryUI.pick;
+                infoObjBowStorePanel.transform.position = bowUI.pick.position;
+                infoObjBowStorePanel.transform.GetComponent<InfoCharStoreUI>().parent = bowUI.pick;
             }
             else
             {

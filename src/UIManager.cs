@@ -606,7 +606,7 @@ public partial class UIManager : MonoBehaviour
         {
             if (UpgradeManager.instance.outfitLevel[GameController.instance.currentOutfit] > 0)
             {
-                value += 1f*UpgradeManager.instance.outfitLevel[GameController.instance.currentOutfit];
+                value += UpgradeManager.instance.outfitLevel[GameController.instance.currentOutfit];
             }
         }
         progressHpOutfit.fillAmount = value / 60;
