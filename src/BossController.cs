@@ -145,19 +145,19 @@ public class BossController : StickMan {
 
                             }
 
-                            float ranMissBullAngle = Random.Range(0f, 1f);
+                            float ranMiss = Random.Range(0f, 1f);
 
                             // This is the chance of aiming off target. Level 1 gives about 0.0216,
                             // and the 0.3 cap is reached around level 36.
-                            float misslAngle = Mathf.Clamp(0.02f * Mathf.Pow(1.08f, GameController.instance.level), 0.02f, 0.3f);
+                            float percentMiss = Mathf.Clamp(0.02f * Mathf.Pow(1.08f, GameController.instance.level), 0.02f, 0.3f);
 
                             // After the player revives, the off-target chance is halved.
                             if (Manager.instance.isRevive)
                             {
-                                misslAngle /= 2f;
+                                percentMiss /= 2f;
                             }
 
-                            if (ranMissBullAngle < misslAngle)
+                            if (ranMiss < percentMiss)
                             {
                                 bow.CaculateAngleAndForceToTarget(false);
                             }
@@ -320,7 +320,7 @@ public class BossController : StickMan {
             rdX = Random.Range(-Manager.instance.enemyPrefab.GetComponent<EnemyController>().postionEnemys[2].minXAndY.x, -Manager.instance.enemyPrefab.GetComponent<EnemyController>().postionEnemys[2].maxXAndY.x);
 
         }
-        float ranY = Manager.instance.enemyPrefab.GetComponent<EnemyController>().postionEnemys[idPostion].minXAndY.y;
+        float posY = Manager.instance.enemyPrefab.GetComponent<EnemyController>().postionEnemys[idPostion].minXAndY.y;
 
         Manager.instance.effectTeleport.transform.position = this.transform.position;
         Manager.instance.effectTeleport.SetActive(true);
@@ -332,7 +332,7 @@ public class BossController : StickMan {
 
         yield return new WaitForSeconds(0.5f);
 
-        this.transform.position = new Vector3(rdX, ranY, this.transform.position.z);
+        this.transform.position = new Vector3(rdX, posY, this.transform.position.z);
 
         checkTeleport.SetActive(false);
 

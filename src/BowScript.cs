@@ -174,8 +174,7 @@ public class BowScript : MonoBehaviour {
             CaculateArmToLineBow();
         }
 
-        Vector3 position = GetArrowPositionForDraw(Vector3.zero);
-        currentArrow.transform.position = position;
+        currentArrow.transform.position = GetArrowPositionForDraw(Vector3.zero);
 
         // The first draw after start or after a fire uses a zero origin instead of the mouse.
         if(isInitial) {
@@ -234,11 +233,11 @@ public class BowScript : MonoBehaviour {
             }
 
             // Clamps the aim to ±maxAngle, which is set in degrees and converted to radians here.
-            if(angleArrowToHorizontal > (maxAngle / (180 / Mathf.PI))) {
-                angleArrowToHorizontal = maxAngle / (180 / Mathf.PI);
+            if(angleArrowToHorizontal > (maxAngle / Mathf.Rad2Deg)) {
+                angleArrowToHorizontal = maxAngle / Mathf.Rad2Deg;
             }
-            else if(angleArrowToHorizontal < - maxAngle / (180 / Mathf.PI)) {
-                angleArrowToHorizontal = - maxAngle / (180 / Mathf.PI);
+            else if(angleArrowToHorizontal < - maxAngle / Mathf.Rad2Deg) {
+                angleArrowToHorizontal = - maxAngle / Mathf.Rad2Deg;
             }
 
             
@@ -254,15 +253,14 @@ public class BowScript : MonoBehaviour {
                 angleRotateBowRad = angleArrowToHorizontal;
             }
 
-            BowShaft.transform.localRotation = Quaternion.AngleAxis(angleArrowToHorizontal * (180 / Mathf.PI), Vector3.forward);
+            BowShaft.transform.localRotation = Quaternion.AngleAxis(angleArrowToHorizontal * Mathf.Rad2Deg, Vector3.forward);
             // The shaft moves on a circle of radiusBowRotate around centre, so it pivots around
             // the shoulder instead of its own origin.
-            Vector3 posBowShaft = new Vector3(radiusBowRotate * Mathf.Cos(angleArrowToHorizontal) + centre.transform.localPosition.x, radiusBowRotate * Mathf.Sin(angleArrowToHorizontal) + centre.transform.localPosition.y, 0);
-            BowShaft.transform.localPosition = posBowShaft;
-            stickMan.headParent.transform.localRotation = Quaternion.AngleAxis(- angleRotateBowRad * (180 / Mathf.PI), Vector3.forward);
+            BowShaft.transform.localPosition = new Vector3(radiusBowRotate * Mathf.Cos(angleArrowToHorizontal) + centre.transform.localPosition.x, radiusBowRotate * Mathf.Sin(angleArrowToHorizontal) + centre.transform.localPosition.y, 0);
+            stickMan.headParent.transform.localRotation = Quaternion.AngleAxis(- angleRotateBowRad * Mathf.Rad2Deg, Vector3.forward);
             // Multiplying by both x scales mirrors the arrow's rotation when the bow or archer is
             // flipped.
-            currentArrow.transform.rotation = Quaternion.AngleAxis((angleArrowToHorizontal * transform.localScale.x) * stickMan.transform.localScale.x * (180 / Mathf.PI), Vector3.forward);
+            currentArrow.transform.rotation = Quaternion.AngleAxis((angleArrowToHorizontal * transform.localScale.x) * stickMan.transform.localScale.x * Mathf.Rad2Deg, Vector3.forward);
 
 
             // String pull saturates at a drag of 1, giving the full Min-to-Max anchor offset.
@@ -277,10 +275,10 @@ public class BowScript : MonoBehaviour {
             // because the sprite is mirrored.
             float azimutArmAngle = Mathf.Atan2((stickMan.armToBowParent.transform.position - armFollow.transform.position).y, (stickMan.armToBowParent.transform.position - armFollow.transform.position).x);
             if(stickMan.dirFire == DirectionFire.Right) {
-                stickMan.armToBowParent.transform.rotation = Quaternion.AngleAxis((azimutArmAngle + Mathf.PI) * (180 / Mathf.PI), Vector3.forward);
+                stickMan.armToBowParent.transform.rotation = Quaternion.AngleAxis((azimutArmAngle + Mathf.PI) * Mathf.Rad2Deg, Vector3.forward);
             }
             else {
-                stickMan.armToBowParent.transform.rotation = Quaternion.AngleAxis(azimutArmAngle * (180 / Mathf.PI), Vector3.forward);
+                stickMan.armToBowParent.transform.rotation = Quaternion.AngleAxis(azimutArmAngle * Mathf.Rad2Deg, Vector3.forward);
             }
 
             CaculateArmToLineBow();
@@ -336,11 +334,11 @@ public class BowScript : MonoBehaviour {
                     }
                 }
 
-                if(arrowToHorizontalAngle > maxAngle / (180 / Mathf.PI)) {
-                    arrowToHorizontalAngle = maxAngle / (180 / Mathf.PI);
+                if(arrowToHorizontalAngle > maxAngle / Mathf.Rad2Deg) {
+                    arrowToHorizontalAngle = maxAngle / Mathf.Rad2Deg;
                 }
-                else if(arrowToHorizontalAngle < - maxAngle / (180 / Mathf.PI)) {
-                    arrowToHorizontalAngle = - maxAngle / (180 / Mathf.PI);
+                else if(arrowToHorizontalAngle < - maxAngle / Mathf.Rad2Deg) {
+                    arrowToHorizontalAngle = - maxAngle / Mathf.Rad2Deg;
                 }
 
                 
@@ -355,11 +353,10 @@ public class BowScript : MonoBehaviour {
                     angleRotateBowRad = arrowToHorizontalAngle;
                 }
 
-                BowShaft.transform.localRotation = Quaternion.AngleAxis(arrowToHorizontalAngle * (180 / Mathf.PI), Vector3.forward);
-                Vector3 posBowShaft = new Vector3(radiusBowRotate * Mathf.Cos(arrowToHorizontalAngle) + centre.transform.localPosition.x, radiusBowRotate * Mathf.Sin(arrowToHorizontalAngle) + centre.transform.localPosition.y, 0);
-                BowShaft.transform.localPosition = posBowShaft;
-                stickMan.headParent.transform.localRotation = Quaternion.AngleAxis(- angleRotateBowRad * (180 / Mathf.PI), Vector3.forward);
-                currentArrow.transform.rotation = Quaternion.AngleAxis((arrowToHorizontalAngle * transform.localScale.x) * stickMan.transform.localScale.x * (180 / Mathf.PI), Vector3.forward);
+                BowShaft.transform.localRotation = Quaternion.AngleAxis(arrowToHorizontalAngle * Mathf.Rad2Deg, Vector3.forward);
+                BowShaft.transform.localPosition = new Vector3(radiusBowRotate * Mathf.Cos(arrowToHorizontalAngle) + centre.transform.localPosition.x, radiusBowRotate * Mathf.Sin(arrowToHorizontalAngle) + centre.transform.localPosition.y, 0);
+                stickMan.headParent.transform.localRotation = Quaternion.AngleAxis(- angleRotateBowRad * Mathf.Rad2Deg, Vector3.forward);
+                currentArrow.transform.rotation = Quaternion.AngleAxis((arrowToHorizontalAngle * transform.localScale.x) * stickMan.transform.localScale.x * Mathf.Rad2Deg, Vector3.forward);
                 if(Mathf.Abs(force) > 0f) {
                     if(diff.magnitude >= 1) {
                         diffToLineBow = (MaxDrawAnchor.transform.position - MinDrawAnchor.transform.position);
@@ -375,10 +372,10 @@ public class BowScript : MonoBehaviour {
 
                 float azimutArmAngle = Mathf.Atan2((stickMan.armToBowParent.transform.position - armFollow.transform.position).y, (stickMan.armToBowParent.transform.position - armFollow.transform.position).x);
                 if(stickMan.dirFire == DirectionFire.Right) {
-                    stickMan.armToBowParent.transform.rotation = Quaternion.AngleAxis((azimutArmAngle + Mathf.PI) * (180 / Mathf.PI), Vector3.forward);
+                    stickMan.armToBowParent.transform.rotation = Quaternion.AngleAxis((azimutArmAngle + Mathf.PI) * Mathf.Rad2Deg, Vector3.forward);
                 }
                 else {
-                    stickMan.armToBowParent.transform.rotation = Quaternion.AngleAxis(azimutArmAngle * (180 / Mathf.PI), Vector3.forward);
+                    stickMan.armToBowParent.transform.rotation = Quaternion.AngleAxis(azimutArmAngle * Mathf.Rad2Deg, Vector3.forward);
                 }
 
                 CaculateArmToLineBow();
@@ -404,18 +401,15 @@ public class BowScript : MonoBehaviour {
             angleRotateBowRad = angle;
         }
 
-        float angleArrowToHorizontal = angle;
-
-        BowShaft.transform.localRotation = Quaternion.AngleAxis(angleArrowToHorizontal * (180 / Mathf.PI), Vector3.forward);
-        Vector3 posBowShaft = new Vector3(radiusBowRotate * Mathf.Cos(angle) + centre.transform.localPosition.x, radiusBowRotate * Mathf.Sin(angle) + centre.transform.localPosition.y, 0);
-        BowShaft.transform.localPosition = posBowShaft;
-        stickMan.headParent.transform.localRotation = Quaternion.AngleAxis(- angleRotateBowRad * (180 / Mathf.PI), Vector3.forward);
+        BowShaft.transform.localRotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, Vector3.forward);
+        BowShaft.transform.localPosition = new Vector3(radiusBowRotate * Mathf.Cos(angle) + centre.transform.localPosition.x, radiusBowRotate * Mathf.Sin(angle) + centre.transform.localPosition.y, 0);
+        stickMan.headParent.transform.localRotation = Quaternion.AngleAxis(- angleRotateBowRad * Mathf.Rad2Deg, Vector3.forward);
         float azimutArmAngle = Mathf.Atan2((stickMan.armToBowParent.transform.position - armFollow.transform.position).y, (stickMan.armToBowParent.transform.position - armFollow.transform.position).x);
         if(stickMan.dirFire == DirectionFire.Right) {
-            stickMan.armToBowParent.transform.rotation = Quaternion.AngleAxis((azimutArmAngle + Mathf.PI) * (180 / Mathf.PI), Vector3.forward);
+            stickMan.armToBowParent.transform.rotation = Quaternion.AngleAxis((azimutArmAngle + Mathf.PI) * Mathf.Rad2Deg, Vector3.forward);
         }
         else {
-            stickMan.armToBowParent.transform.rotation = Quaternion.AngleAxis(azimutArmAngle * (180 / Mathf.PI), Vector3.forward);
+            stickMan.armToBowParent.transform.rotation = Quaternion.AngleAxis(azimutArmAngle * Mathf.Rad2Deg, Vector3.forward);
         }
         CaculateArmToLineBow();
     }
@@ -446,11 +440,11 @@ public class BowScript : MonoBehaviour {
                 }
             }
             
-            if(angle > (maxAngle / (180 / Mathf.PI))) {
+            if(angle > (maxAngle / Mathf.Rad2Deg)) {
                 angle = (maxAngle / 180) * Mathf.PI;
             }
-            else if(angle < -(maxAngle / (180 / Mathf.PI))) {
-                angle = -maxAngle / (180 / Mathf.PI);
+            else if(angle < -(maxAngle / Mathf.Rad2Deg)) {
+                angle = -maxAngle / Mathf.Rad2Deg;
             }
 
 
@@ -707,9 +701,7 @@ public class BowScript : MonoBehaviour {
             // string.
             Vector3 posLine = MinDrawAnchor.transform.position + diffToLineBow * (1f + 1.25f / diffToLineBow.magnitude * Arrow.transform.localScale.x);
             x2 = posLine.x;
-            
-            Vector3 posLine2 = MinDrawAnchor.transform.position + diffToLineBow * (1f + 1.25f / diffToLineBow.magnitude * Arrow.transform.localScale.x);
-            y2 = posLine2.y - 0.2f;
+            y2 = posLine.y - 0.2f;
         }
         else {
             // With the string slack the hand goes to the midpoint between the two anchors.
@@ -717,8 +709,7 @@ public class BowScript : MonoBehaviour {
             Vector3 bA = BottomAnchor.transform.position;
             Vector3 centerA = (tA + bA)/2f;
             x2 = centerA.x;
-            Vector3 center = (tA + bA)/2f;
-            y2 = center.y;
+            y2 = centerA.y;
         }
         
         Vector2 point = new Vector2();
@@ -740,18 +731,18 @@ public class BowScript : MonoBehaviour {
         
         
         stickMan.armToLineBowUpperParent.transform.position = point;
-        stickMan.armToLineBowUpperParent.transform.rotation = Quaternion.AngleAxis(lowerArmAngle * (180 / Mathf.PI), Vector3.forward);
+        stickMan.armToLineBowUpperParent.transform.rotation = Quaternion.AngleAxis(lowerArmAngle * Mathf.Rad2Deg, Vector3.forward);
 
-        stickMan.armToLineBowLowerParent.transform.rotation = Quaternion.AngleAxis(upperArmAngle * (180 / Mathf.PI), Vector3.forward);
+        stickMan.armToLineBowLowerParent.transform.rotation = Quaternion.AngleAxis(upperArmAngle * Mathf.Rad2Deg, Vector3.forward);
     }
 
     public void CaculateHintFire(Vector3 diff, float angle) {
-        int range = this.range;
-        int range1 = this.range;
+        int sampleStep = this.range;
+        int sampleSpan = this.range;
         // When no super hint is active, the trajectory is shortened to a fixed sample count.
         if(GameController.instance.isSpawnSuperHintFire == 0) {
-            range1 = 2 * 6;
-            range = 2;
+            sampleSpan = 2 * 6;
+            sampleStep = 2;
         }
         List<Vector3> listPos1 = new List<Vector3>();
         List<Vector3> listPos2 = new List<Vector3>();
@@ -768,10 +759,10 @@ public class BowScript : MonoBehaviour {
         Vector3 speed1 = new Vector3();
         Vector3 speed2 = new Vector3();
         float gravity = this.Arrow.GetComponent<Arrow>().gravity;
-        // Samples every range-th step up to 5*range1. With the non-super hint (range=2, range1=12)
-        // this gives i = 1, 3, ..., 59, which is 30 dots. A range field of 0 never advances i, and
-        // the loop does not end.
-        for(int i = 1; i < 5 * range1; i += range) {
+        // Samples every sampleStep-th step up to 5*sampleSpan. With the non-super hint
+        // (sampleStep=2, sampleSpan=12) this gives i = 1, 3, ..., 59, which is 30 dots. A range
+        // field of 0 never advances i, and the loop does not end.
+        for(int i = 1; i < 5 * sampleSpan; i += sampleStep) {
             if(stickMan.dirFire == DirectionFire.Right) {
                 speed = new Vector3(forceValue * ratioPerForce, - Mathf.Tan(angle) * forceValue * ratioPerForce);
                 // Position after i fixed steps: x = x0 + i*vx*dt and y = y0 + i*vy*dt -
@@ -1021,11 +1012,11 @@ public class BowScript : MonoBehaviour {
             // steps.
             float speedY = (posPlayer.y - stickMan.armToBowParent.transform.position.y + (T - 1) * gravity * T * Time.fixedDeltaTime * Time.fixedDeltaTime / 2) / (T * Time.fixedDeltaTime);
             float angle = Mathf.Atan2(speedY, speedX);
-            // This is the horizontal component divided by ratioPerForce, not a tangent.
-            // Multiplying by cos(angle) below gives the force value handed back for FireArrow,
-            // which scales it by ratioPerForce again.
-            float tanFireAngle = speedX / ratioPerForce;
-            float force = tanFireAngle * Mathf.Cos(angle);
+            // This is the horizontal component divided by ratioPerForce. Multiplying by cos(angle)
+            // below gives the force value handed back for FireArrow, which scales it by
+            // ratioPerForce again.
+            float horizontalForce = speedX / ratioPerForce;
+            float force = horizontalForce * Mathf.Cos(angle);
             if(GameController.instance.control == 0) {
                 // Control scheme 0 flips the angle through GamePlayProcess.CaculateAngle, matching
                 // how the drag angle is converted for a right-facing archer in the draw methods.
@@ -1040,7 +1031,7 @@ public class BowScript : MonoBehaviour {
             if(isShot) {
                 // Chance of a deliberate miss grows 8% per level from 0.09 and is clamped to
                 // 0.1..0.7. At level 10 this is 0.09*1.08^10 ≈ 0.194.
-                float rate = Mathf.Clamp(0.09f * Mathf.Pow(1.08f, (float) GameController.instance.level), 0.1f, 0.7f);
+                float rate = Mathf.Clamp(0.09f * Mathf.Pow(1.08f, GameController.instance.level), 0.1f, 0.7f);
                 float miss = UnityEngine.Random.Range(0f, 1f);
                 // A roll under the miss rate moves the aim point off the player. Otherwise a
                 // random angle and force are chosen, so the branch names read inversely to what
@@ -1070,8 +1061,8 @@ public class BowScript : MonoBehaviour {
             float speedX = (posPlayer.x - stickMan.armToBowParent.transform.position.x) / (T * Time.fixedDeltaTime);
             float speedY = (posPlayer.y - stickMan.armToBowParent.transform.position.y + (T - 1) * gravity * T * Time.fixedDeltaTime * Time.fixedDeltaTime / 2) / (T * Time.fixedDeltaTime);
             float angle = Mathf.Atan2(speedY, speedX);
-            float tanFireAngle = speedX / ratioPerForce;
-            float force = tanFireAngle * Mathf.Cos(angle);
+            float horizontalForce = speedX / ratioPerForce;
+            float force = horizontalForce * Mathf.Cos(angle);
             if(GameController.instance.control == 0) {
                 angleAutoFire = - GamePlayProcess.CaculateAngle(angle);
             }

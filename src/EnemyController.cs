@@ -187,9 +187,9 @@ public class EnemyController : StickMan
                                         {
                                             // Above level 80, the shield chance is 5 + 0.03 *
                                             // level, capped at 20%. Level 100 gives 8%.
-                                            float percent1 = Mathf.Clamp((5 + 0.03f * GameController.instance.level), 5, 20);
-                                            int ran1 = Random.Range(0, 100);
-                                            if (ran1 < percent1)
+                                            float shieldPercent = Mathf.Clamp((5 + 0.03f * GameController.instance.level), 5, 20);
+                                            int ranShield = Random.Range(0, 100);
+                                            if (ranShield < shieldPercent)
                                             {
                                                 GetShieldItem(2, true);
                                             }
@@ -199,9 +199,9 @@ public class EnemyController : StickMan
                                             // Between levels 51 and 80, integer division gives the
                                             // shield chance. Level 60 gives 2 * 20 / 10 = 4%,
                                             // clamped to between 2 and 10.
-                                            int percent1 = Mathf.Clamp((2 * (GameController.instance.level - 40) / 10), 2, 10);
-                                            int ran1 = Random.Range(0, 100);
-                                            if (ran1 < percent1)
+                                            int shieldPercent = Mathf.Clamp((2 * (GameController.instance.level - 40) / 10), 2, 10);
+                                            int ranShield = Random.Range(0, 100);
+                                            if (ranShield < shieldPercent)
                                             {
                                                 GetShieldItem(2, true);
                                             }
@@ -209,18 +209,18 @@ public class EnemyController : StickMan
                                     }
                                 }
 
-                                float ranStep = Random.Range(0f, 1f);
-                                // percentStep is the chance that CaculateAngleAndForceToTarget is
+                                float ranMiss = Random.Range(0f, 1f);
+                                // percentMiss is the chance that CaculateAngleAndForceToTarget is
                                 // called with false instead of true. It grows 8% per level from
                                 // 0.02 and is capped at 0.30. At level 20 it is 0.02 * 1.08^20,
                                 // about 0.093. After a revive it is halved.
-                                float percentStep = Mathf.Clamp(0.02f * Mathf.Pow(1.08f, GameController.instance.level), 0.02f, 0.30f);
+                                float percentMiss = Mathf.Clamp(0.02f * Mathf.Pow(1.08f, GameController.instance.level), 0.02f, 0.30f);
                                 if (Manager.instance.isRevive)
                                 {
-                                    percentStep /= 2;
+                                    percentMiss /= 2;
                                 }
 
-                                if (ranStep < percentStep)
+                                if (ranMiss < percentMiss)
                                 {
                                     bow.CaculateAngleAndForceToTarget(false);
                                 }

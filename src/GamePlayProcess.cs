@@ -11,16 +11,16 @@ public static class GamePlayProcess
 	/// </summary>
 	public static float CaculateAngle(float angle)
 	{
-		float rdAngle = 0;
+		float mirroredAngle = 0;
 		if(angle > 0)
 		{
-			rdAngle = Mathf.PI - angle;
+			mirroredAngle = Mathf.PI - angle;
 		}
 		else
 		{
-			rdAngle = -(Mathf.PI + angle);
+			mirroredAngle = -(Mathf.PI + angle);
 		}
-		return rdAngle;
+		return mirroredAngle;
 	}
 
     /// <summary>

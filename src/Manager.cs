@@ -64,27 +64,26 @@ public class Manager : MonoBehaviour
         int idPostion = 0;
         if(GameController.instance.isPlayTutorial == 1) {
             idPostion = UnityEngine.Random.Range(0, 3);
-            float x1 = UnityEngine.Random.Range(enemy.GetComponent<EnemyController>().postionEnemys[idPostion].minXAndY.x, 
+            x = UnityEngine.Random.Range(enemy.GetComponent<EnemyController>().postionEnemys[idPostion].minXAndY.x, 
                 enemy.GetComponent<EnemyController>().postionEnemys[idPostion].maxXAndY.x);
-            x = x1;
             y = enemy.GetComponent<EnemyController>().postionEnemys[idPostion].minXAndY.y;
         }
         
         enemy.GetComponent<StickMan>().isPlayer = false;
         enemy.GetComponent<EnemyController>().idPostion = idPostion;
-        float dame = 6;
+        float damage = 6;
         if(GameController.instance.level > 100) {
             // Above level 100 the curve is frozen at its level-100 value and grows linearly by
             // 0.15 per level; the rounded base is 2 + 0.99^99 * 29.7, about 13, so level 120 gives
             // about 16.
-            dame = Mathf.Round(2 + Mathf.Pow(0.99f, 99) * 0.3f * 99) + 0.15f * (GameController.instance.level - 100);
+            damage = Mathf.Round(2 + Mathf.Pow(0.99f, 99) * 0.3f * 99) + 0.15f * (GameController.instance.level - 100);
         } else if(GameController.instance.level > 30) {
             // Levels 31 to 100 use a rising-then-falling curve, 2 + 0.99^(L-1) * 0.3 * (L-1),
             // rounded; level 31 gives about 9, level 100 about 13. Level 30 and below keep the
             // flat 6.
-            dame = Mathf.Round(2 + Mathf.Pow(0.99f, GameController.instance.level - 1) * 0.3f * (GameController.instance.level - 1));
+            damage = Mathf.Round(2 + Mathf.Pow(0.99f, GameController.instance.level - 1) * 0.3f * (GameController.instance.level - 1));
         }
-        enemy.GetComponent<EnemyController>().OnStart(3, dame);
+        enemy.GetComponent<EnemyController>().OnStart(3, damage);
         
         
         if(GameController.instance.control == 0) {
@@ -283,13 +282,13 @@ public class Manager : MonoBehaviour
 
         enemy.GetComponent<StickMan>().isPlayer = false;
         enemy.GetComponent<EnemyController>().idPostion = idPos;
-        float dame = 6;
+        float damage = 6;
         if(GameController.instance.level > 100) {
-            dame = Mathf.Round(2 + Mathf.Pow(0.99f, 99) * 0.3f * 99) + 0.15f * (GameController.instance.level - 100);
+            damage = Mathf.Round(2 + Mathf.Pow(0.99f, 99) * 0.3f * 99) + 0.15f * (GameController.instance.level - 100);
         } else if(GameController.instance.level > 20) {
-            dame = Mathf.Round(2 + Mathf.Pow(0.99f, GameController.instance.level - 1) * 0.3f * (GameController.instance.level - 1));
+            damage = Mathf.Round(2 + Mathf.Pow(0.99f, GameController.instance.level - 1) * 0.3f * (GameController.instance.level - 1));
         }
-        enemy.GetComponent<EnemyController>().OnStart(3, dame);
+        enemy.GetComponent<EnemyController>().OnStart(3, damage);
         if(GameController.instance.control == 0) {
             enemy.transform.position = new Vector3(x, y, 0);
             GameObject bow = Instantiate(bows[0], enemy.GetComponent<StickMan>().bowParent.transform);
@@ -342,17 +341,17 @@ public class Manager : MonoBehaviour
         }
          GameObject enemy = Instantiate(bossPrefab, characterTF);
 
-        float dame = 0;
+        float damage = 0;
         if(GameController.instance.level <= 100) {
             // Boss damage is 3 plus 0.05 * 1.05^(L-1): level 1 gives 3.05 and level 100 about 9.3.
             // Past level 100 the exponential part is frozen at its level-100 value and 0.05 is
             // added per extra level.
-            dame = 3 + Mathf.Pow(1.05f, GameController.instance.level - 1) * 0.05f;
+            damage = 3 + Mathf.Pow(1.05f, GameController.instance.level - 1) * 0.05f;
         } else {
-            dame = 3 + Mathf.Pow(1.05f, 99) * 0.05f + (GameController.instance.level - 100) * 0.05f;
+            damage = 3 + Mathf.Pow(1.05f, 99) * 0.05f + (GameController.instance.level - 100) * 0.05f;
         }
 
-        enemy.GetComponent<BossController>().OnStart(dame, hp);
+        enemy.GetComponent<BossController>().OnStart(damage, hp);
         
         enemy.GetComponent<StickMan>().isPlayer = false;
         enemy.GetComponent<StickMan>().isMove = isMove;
@@ -539,15 +538,15 @@ public class Manager : MonoBehaviour
     /// Runs 0.5 s after the boss is spawned, when the entry tween has finished. It clears isJump
     /// last, so the boss stays in its jumping state until the bar and animation are ready.
     /// </summary>
-    public IEnumerator OnBossEndAppear(GameObject obj) {
+    public IEnumerator OnBossEndAppear(GameObject boss) {
         yield return new WaitForSeconds(0.5f);
-        if(obj.GetComponent<StickMan>().isMove) {
-            obj.transform.GetChild(1).parent = obj.transform.GetChild(0);
+        if(boss.GetComponent<StickMan>().isMove) {
+            boss.transform.GetChild(1).parent = boss.transform.GetChild(0);
         }
         UIManager.instance.OnBossEndAppear();
-        obj.GetComponent<BossController>().SpawnHealthBar();
-        obj.GetComponent<StickManAnimation>().OnStart();
-        obj.GetComponent<StickMan>().isJump = false;
+        boss.GetComponent<BossController>().SpawnHealthBar();
+        boss.GetComponent<StickManAnimation>().OnStart();
+        boss.GetComponent<StickMan>().isJump = false;
     }
     /// <summary>
     /// Spawns player 1 (ID 1) or player 2 (ID 2) and stores its controller in player1 or player2.
@@ -683,17 +682,17 @@ public class Manager : MonoBehaviour
             // The barrier chance is 5 + 2 * level percent, capped at 50; level 2 gives 9%, and
             // level 23 and above give 50%.
             int chanceBarrier = Mathf.Clamp(5 + GameController.instance.level * 2, 5, 50);
-            int idChanceBarrier = UnityEngine.Random.Range(0, 100);
-            if(idChanceBarrier < chanceBarrier) {
+            int ran = UnityEngine.Random.Range(0, 100);
+            if(ran < chanceBarrier) {
                 barrier.OnStart();
                 barrier.gameObject.SetActive(true);
             }
-            idChanceBarrier = UnityEngine.Random.Range(0, 100);
+            ran = UnityEngine.Random.Range(0, 100);
             // The chance of a moving duel is 2 * level percent, capped at 50. When it hits, both
             // fighters are spawned moving and the method returns early, so the second enemy added
             // above level 30 is skipped.
             int chanceEnemy = Mathf.Clamp(2 * GameController.instance.level, 0, 50);
-            if(idChanceBarrier < chanceEnemy) {
+            if(ran < chanceEnemy) {
                 SpawnStickManPlayer(true, true, false);
                 SpawnStickManEnemy(true);
                 return;

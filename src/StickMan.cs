@@ -152,7 +152,7 @@ public abstract class StickMan : MonoBehaviour
                 }
             }
             SpawnHeadShot();
-            float temp = curHp;
+            float hpBefore = curHp;
             // A head hit costs double, e.g. damage 3 removes 6 hp.
             curHp -= damage * 2f;
             if (!isPlayer)
@@ -160,7 +160,7 @@ public abstract class StickMan : MonoBehaviour
                 ShakeCamera.instance.Shake(0.2f, 0.1f, angle);
                 // The popup shows the hp actually lost, times 10 and rounded, e.g. 6 hp lost shows
                 // "-60".
-                SpawnDamageGotTxt(Color.yellow, temp - curHp);
+                SpawnDamageGotTxt(Color.yellow, hpBefore - curHp);
             }
             // Once the game has ended the player cannot drop to zero or below; hp is left at 1.
             if (Manager.instance.isEndGame && isPlayer && curHp <= 0)
@@ -172,11 +172,11 @@ public abstract class StickMan : MonoBehaviour
         {
             effectBody.gameObject.SetActive(true);
             effectBody.Play();
-            float temp = curHp;
+            float hpBefore = curHp;
             curHp -= damage;
             if (!isPlayer)
             {
-                SpawnDamageGotTxt(Color.white, temp - curHp);
+                SpawnDamageGotTxt(Color.white, hpBefore - curHp);
             }
             if (Manager.instance.isEndGame && isPlayer && curHp <= 0)
             {

@@ -103,7 +103,7 @@ public class StickManAnimation : MonoBehaviour
         float centerBX = L_LegLower.position.x;
         float centerBY = L_LegLower.position.y;
         Vector2 IntersectingPoint = new Vector2();
-        float inverseY;
+        float upperAngle;
         float lowerAngle;
         if (stickMan.dirFire == DirectionFire.Right)
         {
@@ -112,7 +112,7 @@ public class StickManAnimation : MonoBehaviour
             IntersectingPoint = GamePlayProcess.FindCircleIntersection(centerAX, centerAY, r0, centerBX, centerBY, r0, false);
             // Atan2 gives the direction to the knee; adding 90 degrees for the upper bone and
             // subtracting 90 for the lower one lines the sprites up with that direction.
-            inverseY = (
+            upperAngle = (
                       (Mathf.Atan2(IntersectingPoint.y - centerAY, IntersectingPoint.x - centerAX) + 90 * Mathf.Deg2Rad));
             lowerAngle = (
                       (Mathf.Atan2(IntersectingPoint.y - centerBY, IntersectingPoint.x - centerBX) - 90 * Mathf.Deg2Rad));
@@ -120,12 +120,12 @@ public class StickManAnimation : MonoBehaviour
         else
         {
             IntersectingPoint = GamePlayProcess.FindCircleIntersection(centerAX, centerAY, r0, centerBX, centerBY, r0, true);
-            inverseY = (
+            upperAngle = (
                       (Mathf.Atan2(IntersectingPoint.y - centerAY, IntersectingPoint.x - centerAX) + 90 * Mathf.Deg2Rad));
             lowerAngle = (
                       (Mathf.Atan2(IntersectingPoint.y - centerBY, IntersectingPoint.x - centerBX) - 90 * Mathf.Deg2Rad));
         }
-        L_LegUpper.transform.rotation = Quaternion.AngleAxis(inverseY * Mathf.Rad2Deg, Vector3.forward);
+        L_LegUpper.transform.rotation = Quaternion.AngleAxis(upperAngle * Mathf.Rad2Deg, Vector3.forward);
         L_LegLower.transform.rotation = Quaternion.AngleAxis(lowerAngle * Mathf.Rad2Deg, Vector3.forward);
     }
 
@@ -139,12 +139,12 @@ public class StickManAnimation : MonoBehaviour
         float centerDX = R_LegLower.position.x;
         float centerDY = R_LegLower.position.y;
         Vector2 IntersectingPoint = new Vector2();
-        float inverseY;
+        float upperAngle;
         float lowerAngle;
         if (stickMan.dirFire == DirectionFire.Right)
         {
             IntersectingPoint = GamePlayProcess.FindCircleIntersection(centerCX, centerCY, r0, centerDX, centerDY, r0, false);
-            inverseY = (
+            upperAngle = (
                       (Mathf.Atan2(IntersectingPoint.y - centerCY, IntersectingPoint.x - centerCX) + 90 * Mathf.Deg2Rad));
             lowerAngle = (
                       (Mathf.Atan2(IntersectingPoint.y - centerDY, IntersectingPoint.x - centerDX) - 90 * Mathf.Deg2Rad));
@@ -152,12 +152,12 @@ public class StickManAnimation : MonoBehaviour
         else
         {
             IntersectingPoint = GamePlayProcess.FindCircleIntersection(centerCX, centerCY, r0, centerDX, centerDY, r0, true);
-            inverseY = (
+            upperAngle = (
                       (Mathf.Atan2(IntersectingPoint.y - centerCY, IntersectingPoint.x - centerCX) + 90 * Mathf.Deg2Rad));
             lowerAngle = (
                       (Mathf.Atan2(IntersectingPoint.y - centerDY, IntersectingPoint.x - centerDX) - 90 * Mathf.Deg2Rad));
         }
-        R_LegUpper.transform.rotation = Quaternion.AngleAxis(inverseY * Mathf.Rad2Deg, Vector3.forward);
+        R_LegUpper.transform.rotation = Quaternion.AngleAxis(upperAngle * Mathf.Rad2Deg, Vector3.forward);
         R_LegLower.transform.rotation = Quaternion.AngleAxis(lowerAngle * Mathf.Rad2Deg, Vector3.forward);
     }
 }
