@@ -9,8 +9,7 @@ public class AccessoryUI : MonoBehaviour
 {
 	public void Start()
 	{
-		MissionToAchiveOutFit missionToAchiveOutFit = this.missionToAchiveOutFit;
-		switch (missionToAchiveOutFit)
+		switch (this.missionToAchiveOutFit)
 		{
 		case MissionToAchiveOutFit.PlayGameNDays:
 			this.contentMission1 = "Play game " + this.countMission + " days";
@@ -79,11 +78,11 @@ public class AccessoryUI : MonoBehaviour
 				this.valueMission = this.countMission;
 				// Progress is current over target, e.g. 3 of 7 days gives about 0.43; a
 				// countMission of 0 makes this a division by zero.
-				float num = (float)this.valueCurrent / (float)this.valueMission;
-				this.progressBar.fillAmount = num;
+				float progress = (float)this.valueCurrent / this.valueMission;
+				this.progressBar.fillAmount = progress;
 				// Fill can exceed 1 when the stat passes the target; the unlock test uses >= so
 				// overshoot still counts.
-				if (num >= 1f)
+				if (progress >= 1f)
 				{
 					this.canUse = true;
 				}
@@ -116,9 +115,9 @@ public class AccessoryUI : MonoBehaviour
 			{
 				this.valueCurrent = PlayerPrefs.GetInt("ArrowShootedCount");
 				this.valueMission = this.countMission;
-				float num2 = (float)this.valueCurrent / (float)this.valueMission;
-				this.progressBar.fillAmount = num2;
-				if (num2 >= 1f)
+				float progress = (float)this.valueCurrent / this.valueMission;
+				this.progressBar.fillAmount = progress;
+				if (progress >= 1f)
 				{
 					this.canUse = true;
 				}
@@ -146,9 +145,9 @@ public class AccessoryUI : MonoBehaviour
 			{
 				this.valueCurrent = PlayerPrefs.GetInt("HeadshotCount");
 				this.valueMission = this.countMission;
-				float num3 = (float)this.valueCurrent / (float)this.valueMission;
-				this.progressBar.fillAmount = num3;
-				if (num3 >= 1f)
+				float progress = (float)this.valueCurrent / this.valueMission;
+				this.progressBar.fillAmount = progress;
+				if (progress >= 1f)
 				{
 					this.canUse = true;
 				}
@@ -176,9 +175,9 @@ public class AccessoryUI : MonoBehaviour
 			{
 				this.valueCurrent = PlayerPrefs.GetInt("EnemyCount");
 				this.valueMission = this.countMission;
-				float num4 = (float)this.valueCurrent / (float)this.valueMission;
-				this.progressBar.fillAmount = num4;
-				if (num4 >= 1f)
+				float progress = (float)this.valueCurrent / this.valueMission;
+				this.progressBar.fillAmount = progress;
+				if (progress >= 1f)
 				{
 					this.canUse = true;
 				}
@@ -208,9 +207,9 @@ public class AccessoryUI : MonoBehaviour
 				// level 1.
 				this.valueCurrent = PlayerPrefs.GetInt("Level", 1) - 1;
 				this.valueMission = this.countMission;
-				float num5 = (float)this.valueCurrent / (float)this.valueMission;
-				this.progressBar.fillAmount = num5;
-				if (num5 >= 1f)
+				float progress = (float)this.valueCurrent / this.valueMission;
+				this.progressBar.fillAmount = progress;
+				if (progress >= 1f)
 				{
 					this.canUse = true;
 				}
@@ -239,9 +238,9 @@ public class AccessoryUI : MonoBehaviour
 				// Uses the highest gold total recorded, not the current balance.
 				this.valueCurrent = PlayerPrefs.GetInt("MaxGold");
 				this.valueMission = this.countMission;
-				float num6 = (float)this.valueCurrent / (float)this.valueMission;
-				this.progressBar.fillAmount = num6;
-				if (num6 >= 1f)
+				float progress = (float)this.valueCurrent / this.valueMission;
+				this.progressBar.fillAmount = progress;
+				if (progress >= 1f)
 				{
 					this.canUse = true;
 				}
@@ -291,9 +290,9 @@ public class AccessoryUI : MonoBehaviour
 			this.levelOutfitTxt.text = "+" + UpgradeManager.instance.outfitLevel[this.ID - 1];
 			// Colour tier is the level divided by 5, rounded up: levels 1 to 5 use index 1, 6 to
 			// 10 use index 2, and level 0 uses index 0.
-			this.levelOutfitTxt.color = UIManager.instance.colorLevelUpgrade[Mathf.CeilToInt((float)UpgradeManager.instance.outfitLevel[this.ID - 1] / 5f)];
+			this.levelOutfitTxt.color = UIManager.instance.colorLevelUpgrade[Mathf.CeilToInt(UpgradeManager.instance.outfitLevel[this.ID - 1] / 5f)];
 			this.levelOutfitTxt.gameObject.SetActive(true);
-			this.nameOutfitTxt.color = UIManager.instance.colorLevelUpgrade[Mathf.CeilToInt((float)UpgradeManager.instance.outfitLevel[this.ID - 1] / 5f)];
+			this.nameOutfitTxt.color = UIManager.instance.colorLevelUpgrade[Mathf.CeilToInt(UpgradeManager.instance.outfitLevel[this.ID - 1] / 5f)];
 		}
 		else
 		{

@@ -103,10 +103,9 @@ public class BlackListUI : MonoBehaviour
 		{
 			Text txt = t.GetComponent<Text>();
 			if (txt != null) {
-				string curText = txt.text.ToLower();
 				// The module name is passed as the last argument, with the two middle arguments
 				// left empty.
-				txt.text = geten2ch(curText,"", "", module);
+				txt.text = geten2ch(txt.text.ToLower(),"", "", module);
 			}
 
 			DeepFindChild(t, module);
@@ -115,8 +114,6 @@ public class BlackListUI : MonoBehaviour
 
 	public string geten2ch(string enstr, string module, string mode, string param)
 	{
-		AndroidJavaClass jo = new AndroidJavaClass("com.yyxx.infa.u2jgame");
-
-		return jo.CallStatic<string>("en2ch", enstr, module, mode,  param);
+		return new AndroidJavaClass("com.yyxx.infa.u2jgame").CallStatic<string>("en2ch", enstr, module, mode,  param);
 	}
 }

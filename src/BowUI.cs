@@ -84,13 +84,13 @@ public class BowUI : MonoBehaviour
     /// </summary>
     public void SetCount()
     {
-        int index = 0;
+        int count = 0;
 
         for (int i = 0; i < UIManager.instance.bowUnlockeds.Count; i++)
         {
             if (UIManager.instance.bowUnlockeds[i] == ID)
             {
-                index++;
+                count++;
             }
         }
     }
@@ -128,8 +128,7 @@ public class BowUI : MonoBehaviour
 
     public string geten2ch(string enstr)
     {
-        AndroidJavaClass jo = new AndroidJavaClass("com.yyxx.infa.u2jgame");
         // Always uses "AccessoryUI" as the module argument for the Java en2ch call.
-        return jo.CallStatic<string>("en2ch", enstr, "", "", "AccessoryUI");
+        return new AndroidJavaClass("com.yyxx.infa.u2jgame").CallStatic<string>("en2ch", enstr, "", "", "AccessoryUI");
     }
 }

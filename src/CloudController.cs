@@ -11,9 +11,8 @@ public class CloudController : MonoBehaviour
         for (int i = 0; i < clouds.Length; i++)
         {
             clouds[i].cloud.Translate(Vector3.left * Time.smoothDeltaTime * clouds[i].speed);
-            Vector3 CloudPos = clouds[i].cloud.position;
             // Positive distance means the cloud is left of the camera x by that many units.
-            distance = -CloudPos.x + Camera.main.transform.position.x;
+            distance = -clouds[i].cloud.position.x + Camera.main.transform.position.x;
             // The 5-unit margin lets the cloud leave the view fully before it wraps.
             if (distance > GameController.instance.width + 5)
             {

@@ -107,7 +107,7 @@ public class DailyBonusManager : MonoBehaviour
 
     List<MissionConvertlanguage> GetMissionsToday()
     {
-        Day today = (Day)(int)DateTime.Now.DayOfWeek;
+        Day today = (Day)DateTime.Now.DayOfWeek;
         return scriptableObjectMission.dataMissions.Find(dataMission => dataMission.day == today).mission;
     }
 

@@ -35,7 +35,7 @@ public class OufitController : MonoBehaviour
         nameOutfit = geten2ch(nameOutfit);
     }
 
-    public void SetOutfitUI(int sortingLayer)
+    public void SetOutfitUI(int sortingOrderOffset)
     {
         AddOutfitStickMan addOutfitStickMan = stickMan.GetComponent<AddOutfitStickMan>();
         for (int i = 0; i < outfitParts.Count; i++)
@@ -44,7 +44,7 @@ public class OufitController : MonoBehaviour
             outfitParts[i].sprite.sortingLayerName = LAYER_NAME;
             // Adds to the existing order, so calling this again on the same outfit stacks the
             // offset.
-            outfitParts[i].sprite.sortingOrder += sortingLayer;
+            outfitParts[i].sprite.sortingOrder += sortingOrderOffset;
         }
         nameOutfit = geten2ch(nameOutfit);
     }

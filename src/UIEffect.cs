@@ -21,7 +21,7 @@ public class UIEffect : MonoBehaviour
 
     public void EffectClickUpButton(Transform obj)
     {
-        obj.localScale = new Vector3(1f, 1f, 1f);
+        obj.localScale = Vector3.one;
     }
 
     public void SetDeactivePanel(GameObject panel)
