@@ -72,7 +72,7 @@ public static class PrefabBuilder
 
         // Enemy rows (y of each row, x range); a boss uses the same rows.
         PostionEnemy[] rows = new PostionEnemy[3];
-        for (int i = 0; i < 3; i++) rows[i] = new PostionEnemy { minXAndY = new Vector2(8, 3 * i - 5), maxXAndY = new Vector2(15, 3 * i - 5) };
+        for (int i = 0; i < rows.Length; i++) rows[i] = new PostionEnemy { minXAndY = new Vector2(8, 3 * i - 5), maxXAndY = new Vector2(15, 3 * i - 5) };
 
         PlayerController player = Fighter<PlayerController>("Player", -12, -5, 20, new Vector2(-15, -7), new Vector2(-8, -2), shared);
         manager.playerPrefab = player.gameObject;

@@ -54,7 +54,7 @@ public static class SceneBuilder
         Wiring.Set(manager.barrier, "speedMove", 3f);
         Wiring.Set(manager.barrier, "speedRotate", 90f);
         clouds.clouds = new Cloud[2];
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < clouds.clouds.Length; i++)
         {
             clouds.clouds[i] = new Cloud { cloud = Wiring.Make<Transform>(clouds.transform, "Cloud" + i), speed = 0.5f + i };
             clouds.clouds[i].cloud.position = new Vector3(-6f + 12f * i, 7f - i, 0f);

@@ -12,7 +12,7 @@ public class DailyAndRateTests : GameTest
     static readonly string[] Counters = Enum.GetNames(typeof(DailyMission));
 
     static List<MissionConvertlanguage> Today() => DailyBonusManager.instance.scriptableObjectMission.dataMissions
-        .Find(d => d.day == (Day)(int)DateTime.Now.DayOfWeek).mission;
+        .Find(d => d.day == (Day)DateTime.Now.DayOfWeek).mission;
 
     /// <summary>Prefs of a run at level 50 where every counter stood at start today and is now at value.</summary>
     static string Counted(string date, int start, int value) => Lost + ", \"Day\": 3, \"DateDailyMission\": \"" + date

@@ -17,7 +17,7 @@ namespace UnityEngine
         internal static double time;
         static double fixedBacklog;
 
-        // One frame, in Unity's order (see the team contract).
+        // One frame, in Unity's order.
         public static void Step(float deltaTime)
         {
             frame++;
